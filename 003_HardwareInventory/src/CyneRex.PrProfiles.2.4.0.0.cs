@@ -1,0 +1,237 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Text;
+
+namespace HardwareInventory
+{
+  internal sealed partial class Bindings
+  {
+    internal partial class IniWriter : IDisposable
+    {
+      public bool UseQuotes
+      {
+        get => this.tmEVVpGwG0;
+        set => this.tmEVVpGwG0 = value;
+      }
+
+      public Bindings.WriterState State => this.YXYVHTfkJv;
+
+      public char CommentDelimiter
+      {
+        get => this.qIIVrjbr2G;
+        set => this.qIIVrjbr2G = value;
+      }
+
+      public char AssignDelimiter
+      {
+        get => this.PxEVNkQgUC;
+        set => this.PxEVNkQgUC = value;
+      }
+
+      public Stream BaseStream => this.VT9VWn0gOr;
+
+      public IniWriter(TextWriter writer)
+      {
+        this.qIIVrjbr2G = ';';
+        this.PxEVNkQgUC = '=';
+        this.kNTVSLfX6Y = Resources2.StringTable.GetString(3284);
+        this.wbeVLvGex1 = new StringBuilder();
+        this.aluVfjnSAl = writer;
+        // BaseStream is kept only for a StreamWriter; for other writers it stays null and Dispose
+        // closes only the writer.
+        StreamWriter streamWriter = writer as StreamWriter;
+        if (streamWriter != null)
+          this.VT9VWn0gOr = streamWriter.BaseStream;
+      }
+
+      public void Close()
+      {
+        this.aluVfjnSAl.Close();
+        // Close marks the writer Closed, so every later write throws, but Dispose afterwards still
+        // closes the writer again because it only checks its own flag.
+        this.YXYVHTfkJv = Bindings.WriterState.Closed;
+      }
+
+      public void Flush() => this.aluVfjnSAl.Flush();
+
+      public override string ToString() => this.aluVfjnSAl.ToString();
+
+      public void WriteSection(string name)
+      {
+        this.EnsureNotClosed();
+        this.YXYVHTfkJv = Bindings.WriterState.Section;
+        this.WriteLine(Resources2.StringTable.GetString(3292) + name + Resources2.StringTable.GetString(3298));
+      }
+
+      public void WriteSection(string name, string comment)
+      {
+        this.EnsureNotClosed();
+        this.YXYVHTfkJv = Bindings.WriterState.Section;
+        this.WriteLine(Resources2.StringTable.GetString(3292) + name + Resources2.StringTable.GetString(3298) + this.FormatComment(comment));
+      }
+
+      public void WriteKey(string key, string value)
+      {
+        this.EnsureSection();
+        this.WriteLine(key + Resources2.StringTable.GetString(320) + this.PxEVNkQgUC + Resources2.StringTable.GetString(320) + this.FormatValue(value));
+      }
+
+      public void WriteKey(string key, string value, string comment)
+      {
+        this.EnsureSection();
+        this.WriteLine(key + Resources2.StringTable.GetString(320) + this.PxEVNkQgUC + Resources2.StringTable.GetString(320) + this.FormatValue(value) + this.FormatComment(comment));
+      }
+
+      public void WriteEmptyLine()
+      {
+        this.EnsureNotClosed();
+        if (this.YXYVHTfkJv == Bindings.WriterState.Start)
+          this.YXYVHTfkJv = Bindings.WriterState.Preamble;
+        this.WriteLine("");
+      }
+
+      public void WriteComment(string text)
+      {
+        this.EnsureNotClosed();
+        if (this.YXYVHTfkJv == Bindings.WriterState.Start)
+          this.YXYVHTfkJv = Bindings.WriterState.Preamble;
+        // A null comment writes a blank line instead of a bare delimiter.
+        if (text != null)
+          this.WriteLine(this.qIIVrjbr2G + Resources2.StringTable.GetString(320) + text);
+        else
+          this.WriteLine("");
+      }
+
+      public void Dispose() => this.Dispose(true);
+
+      protected virtual void Dispose(bool disposing)
+      {
+        if (this.sNoVmfvsSX)
+          return;
+        // Closes both the writer and the stream it wraps; the flag set below makes a second
+        // Dispose do nothing.
+        this.aluVfjnSAl.Close();
+        if (this.VT9VWn0gOr != null)
+          this.VT9VWn0gOr.Close();
+        this.sNoVmfvsSX = true;
+        if (disposing)
+          GC.SuppressFinalize(this);
+      }
+
+      private string FormatValue(string value)
+      {
+        // Quotes are added before cleaning, so the cleaning step also applies to the quote
+        // characters themselves.
+        if (this.tmEVVpGwG0)
+          return this.CleanValue("\"" + value + "\"");
+        return this.CleanValue(value);
+      }
+
+      private void EnsureSection()
+      {
+        this.EnsureNotClosed();
+        // Keys are allowed only after at least one section header; blank lines and comments before
+        // it move the state to Preamble, which still counts as outside a section.
+        switch (this.YXYVHTfkJv)
+        {
+          case Bindings.WriterState.Start:
+          case Bindings.WriterState.Preamble:
+            throw new InvalidOperationException(Resources2.StringTable.GetString(3304));
+          case Bindings.WriterState.Closed:
+            throw new InvalidOperationException(Resources2.StringTable.GetString(3366));
+        }
+      }
+
+      private void EnsureNotClosed()
+      {
+        if (this.YXYVHTfkJv == Bindings.WriterState.Closed)
+          throw new InvalidOperationException(Resources2.StringTable.GetString(3366));
+      }
+
+      private string FormatComment(string comment)
+      {
+        // A null comment adds nothing, so the line ends right after the value or header.
+        if (comment == null)
+          return "";
+        return Resources2.StringTable.GetString(320) + this.qIIVrjbr2G + Resources2.StringTable.GetString(320) + comment;
+      }
+
+      /// <summary>
+      /// Every write is prefixed with the builder's current text, so anything left in it lands at
+      /// the start of each line.
+      /// </summary>
+      private void Write(string text) => this.aluVfjnSAl.Write(this.wbeVLvGex1.ToString() + text);
+
+      /// <summary>
+      /// The line ending comes from the string table rather than Environment.NewLine, so output
+      /// does not follow the platform default.
+      /// </summary>
+      private void WriteLine(string text) => this.Write(text + this.kNTVSLfX6Y);
+
+      private string CleanValue(string value) => value.Replace(Resources2.StringTable.GetString(3410), "");
+    }
+
+    internal sealed partial class OrderedDictionary : IDictionary, ICollection, IEnumerable
+    {
+      private Hashtable table;
+      private ArrayList entries;
+
+      public int Count => this.entries.Count;
+
+      public bool IsFixedSize => false;
+
+      public bool IsReadOnly => false;
+
+      public bool IsSynchronized => false;
+
+      public object this[int index]
+      {
+        // Reading by position has no range check of its own; a bad index fails inside the list.
+        get => ((DictionaryEntry) this.entries[index]).Value;
+        // Writes by position keep the key and update both the list and the table so they stay in
+        // step.
+        set
+        {
+          if (index < 0 || index >= this.Count)
+            throw new ArgumentOutOfRangeException(Resources2.StringTable.GetString(3416));
+          DictionaryEntry dictionaryEntry = (DictionaryEntry) this.entries[index];
+          object key = dictionaryEntry.Key;
+          this.entries[index] = new DictionaryEntry(key, value);
+          this.table[key] = value;
+        }
+      }
+
+      public object this[object key]
+      {
+        get => this.table[key];
+        set
+        {
+          // Setting a new key appends it at the end, keeping insertion order; an existing key
+          // keeps its position.
+          if (!this.table.Contains(key))
+          {
+            this.Add(key, value);
+            return;
+          }
+          this.table[key] = value;
+          // Finding the position is a linear search through the entries.
+          this.entries[this.IndexOfKey(key)] = new DictionaryEntry(key, value);
+        }
+      }
+
+      public ICollection Keys
+      {
+        get
+        {
+          // Returns a fresh copy in insertion order, so later changes to the dictionary do not
+          // show in it.
+          ArrayList keys = new ArrayList();
+          for (int index = 0; index < this.entries.Count; ++index)
+            keys.Add(((DictionaryEntry) this.entries[index]).Key);
+          return keys;
+        }
+      }
+    }
+  }
+}
