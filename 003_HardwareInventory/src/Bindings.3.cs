@@ -371,13 +371,13 @@ namespace HardwareInventory {
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			internal static void ResetProvider()
 			{
-				Bindings.ByteCodec.Mo1vG6emKx();
+				Bindings.ByteCodec.InitializeDefault();
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			internal static object HashText(object text)
 			{
-				return Bindings.ByteCodec.xUxvcy8Em6((string)text);
+				return Bindings.ByteCodec.ComputeHash((string)text);
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]

@@ -150,7 +150,7 @@ namespace HardwareInventory
                                 WriteTriple(writer, GetEntryName(entry), entry.Do9B9SMV5a(), entry.wIABfapvD7());
                                 break;
                             case LineKind.Comment:
-                                writer.x4qICfdoCZ((string)GetEntryValue(entry));
+                                writer.WriteComment((string)GetEntryValue(entry));
                                 break;
                         }
                     }
@@ -190,12 +190,12 @@ namespace HardwareInventory
                             // merged with the earlier ones.
                             if (FindSection(sections, GetLineName(reader)) != null)
                             {
-                                sections.VhRIAv8jTC((string)GetLineName(reader));
+                                sections.RemoveSection((string)GetLineName(reader));
                             }
                             // The section is created from both the header name and the full line
                             // text, so the header line's text travels with the section.
                             section = new ConfigNode((string)GetLineName(reader), (string)GetLineText(reader));
-                            sections.a33IXbLi0u(section);
+                            sections.AddSection(section);
                             break;
                         case LineKind.Entry:
                             // Entries are added to the current section without a null check, so a
@@ -257,7 +257,7 @@ namespace HardwareInventory
             [MethodImpl(MethodImplOptions.NoInlining)]
             internal static void WriteLine(object writer, object text)
             {
-                ((IniWriter)writer).x4qICfdoCZ((string)text);
+                ((IniWriter)writer).WriteComment((string)text);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
@@ -269,7 +269,7 @@ namespace HardwareInventory
             [MethodImpl(MethodImplOptions.NoInlining)]
             internal static object GetSectionAt(object data, int index)
             {
-                return ((ConfigData)data).gx33I0bUfd(index);
+                return ((ConfigData)data)[index];
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
@@ -281,19 +281,19 @@ namespace HardwareInventory
             [MethodImpl(MethodImplOptions.NoInlining)]
             internal static object GetSectionEntries(object section)
             {
-                return ((ConfigNode)section).gVy3m8KZtG();
+                return ((ConfigNode)section).GetValue();
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             internal static void WriteEntry(object writer, object name, object value)
             {
-                ((IniWriter)writer).bR1IBsuxU4((string)name, (string)value);
+                ((IniWriter)writer).WriteSection((string)name, (string)value);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             internal static object GetEntryAt(object section, int index)
             {
-                return ((ConfigNode)section).hqMIPET9HA(index);
+                return ((ConfigNode)section).GetEntry(index);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
@@ -311,7 +311,7 @@ namespace HardwareInventory
             [MethodImpl(MethodImplOptions.NoInlining)]
             internal static void WriteTriple(object writer, object first, object second, object third)
             {
-                ((IniWriter)writer).HpVI6cjEhW((string)first, (string)second, (string)third);
+                ((IniWriter)writer).WriteKey((string)first, (string)second, (string)third);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
@@ -323,13 +323,13 @@ namespace HardwareInventory
             [MethodImpl(MethodImplOptions.NoInlining)]
             internal static int GetSectionSize(object section)
             {
-                return ((ConfigNode)section).Fip3lZe4g2();
+                return ((ConfigNode)section).EntryCount();
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             internal static void CloseWriter(object writer)
             {
-                ((IniWriter)writer).M2qIslCxWp();
+                ((IniWriter)writer).Close();
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
@@ -359,7 +359,7 @@ namespace HardwareInventory
             [MethodImpl(MethodImplOptions.NoInlining)]
             internal static void SetSectionValue(object section, object value)
             {
-                ((ConfigNode)section).iMKI2O15Et((string)value);
+                ((ConfigNode)section).AddUnique((string)value);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
@@ -371,7 +371,7 @@ namespace HardwareInventory
             [MethodImpl(MethodImplOptions.NoInlining)]
             internal static object FindSection(object data, object name)
             {
-                return ((ConfigData)data).wt93J26867((string)name);
+                return ((ConfigData)data)[(string)name];
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
@@ -383,7 +383,7 @@ namespace HardwareInventory
             [MethodImpl(MethodImplOptions.NoInlining)]
             internal static void AddEntry(object section, object name, object value, object text)
             {
-                ((ConfigNode)section).QZxI0Y5Hhx((string)name, (string)value, (string)text);
+                ((ConfigNode)section).AddOrUpdate((string)name, (string)value, (string)text);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]

@@ -193,7 +193,7 @@ namespace HardwareInventory
                 {
                     entry = (IniEntry)GetItem(entries, entryName);
                     entry.sL8Bu01fDm(entryValue);
-                    entry.CMjB6vQYn0(value);
+                    entry.CMjB6vQYn0(null);
                 }
             }
 
@@ -260,7 +260,7 @@ namespace HardwareInventory
             [MethodImpl(MethodImplOptions.NoInlining)]
             internal static object ItemAt(object table, int index)
             {
-                return ((EntryTable)table).jur2mjuGfa(index);
+                return ((EntryTable)table)[index];
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
@@ -331,7 +331,7 @@ namespace HardwareInventory
         /// </summary>
         internal class ConfigData : ICollection, IEnumerable
         {
-            private EntryTable sections;
+            private EntryTable sections = new EntryTable();
 
             /// <summary>
             /// Positions follow the table's order, not names.
@@ -341,7 +341,7 @@ namespace HardwareInventory
                 [MethodImpl(MethodImplOptions.NoInlining)]
                 get
                 {
-                    return (ConfigNode)sections.jur2mjuGfa(index);
+                    return (ConfigNode)sections[index];
                 }
             }
 
@@ -490,7 +490,7 @@ namespace HardwareInventory
             [MethodImpl(MethodImplOptions.NoInlining)]
             internal static object GetSectionEnumerator(object table)
             {
-                return ((EntryTable)table).ppVVT6TJI5();
+                return ((EntryTable)table).GetEnumerator();
             }
         }
 

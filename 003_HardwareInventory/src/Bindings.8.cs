@@ -6,8 +6,8 @@ namespace HardwareInventory {
                     // A new list is built on every call, so it is a snapshot in insertion order.
                     // Later changes to the table do not reach it.
                     System.Collections.ArrayList values = new System.Collections.ArrayList();
-                    for (int i = 0; i < UtJVwDYgmI.Count; i++) {
-                        values.Add(((System.Collections.DictionaryEntry)UtJVwDYgmI[i]).Value);
+                    for (int i = 0; i < entries.Count; i++) {
+                        values.Add(((System.Collections.DictionaryEntry)entries[i]).Value);
                     }
                     return values;
                 }
@@ -21,22 +21,22 @@ namespace HardwareInventory {
             public void Add(object key, object value) {
                 // The hashtable goes first: a duplicate or null key throws there, before the list
                 // is touched, so the two stay in step.
-                CEVVnchkeq.Add(key, value);
-                UtJVwDYgmI.Add(new System.Collections.DictionaryEntry(key, value));
+                table.Add(key, value);
+                entries.Add(new System.Collections.DictionaryEntry(key, value));
             }
             public void Clear() {
-                CEVVnchkeq.Clear();
-                UtJVwDYgmI.Clear();
+                table.Clear();
+                entries.Clear();
             }
             public bool Contains(object key) {
-                return CEVVnchkeq.Contains(key);
+                return table.Contains(key);
             }
             public void CopyTo(System.Array array, int index) {
                 // This copies in hashtable order, not insertion order.
-                CEVVnchkeq.CopyTo(array, index);
+                table.CopyTo(array, index);
             }
             public void CopyTo(System.Collections.DictionaryEntry[] array, int index) {
-                CEVVnchkeq.CopyTo((System.Array)array, index);
+                table.CopyTo((System.Array)array, index);
             }
             public void Insert(int index, object key, object value) {
                 // An index equal to Count is allowed and appends. For example, with 3 entries,
@@ -46,16 +46,16 @@ namespace HardwareInventory {
                 }
                 // The hashtable Add runs first so that a duplicate key throws before the list is
                 // changed.
-                CEVVnchkeq.Add(key, value);
-                UtJVwDYgmI.Insert(index, new System.Collections.DictionaryEntry(key, value));
+                table.Add(key, value);
+                entries.Insert(index, new System.Collections.DictionaryEntry(key, value));
             }
             public void Remove(object key) {
                 // IndexOf scans only the list, so removing from the hashtable first does not
                 // affect the search. A missing key leaves both stores unchanged.
-                CEVVnchkeq.Remove(key);
+                table.Remove(key);
                 int index = IndexOf(key);
                 if (index >= 0) {
-                    UtJVwDYgmI.RemoveAt(index);
+                    entries.RemoveAt(index);
                 }
             }
             public void RemoveAt(int index) {
@@ -66,27 +66,27 @@ namespace HardwareInventory {
                 }
                 // The key is read from the list entry at this position, so both stores lose the
                 // same key.
-                CEVVnchkeq.Remove(((System.Collections.DictionaryEntry)UtJVwDYgmI[index]).Key);
-                UtJVwDYgmI.RemoveAt(index);
+                table.Remove(((System.Collections.DictionaryEntry)entries[index]).Key);
+                entries.RemoveAt(index);
             }
             public System.Collections.IEnumerator GetEnumerator() {
                 // The enumerator reads the live list. Changes made to the table during enumeration
                 // show up in the enumeration and are not detected.
-                return new Bindings.OrderedEntryEnumerator(UtJVwDYgmI);
+                return new Bindings.OrderedEntryEnumerator(entries);
             }
             System.Collections.IDictionaryEnumerator System.Collections.IDictionary.GetEnumerator() {
-                return new Bindings.OrderedEntryEnumerator(UtJVwDYgmI);
+                return new Bindings.OrderedEntryEnumerator(entries);
             }
             System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() {
-                return new Bindings.OrderedEntryEnumerator(UtJVwDYgmI);
+                return new Bindings.OrderedEntryEnumerator(entries);
             }
             /// <summary>
             /// This is a linear scan in insertion order. It compares with the stored key's Equals,
             /// while the hashtable uses the key's hash code and Equals.
             /// </summary>
             private int IndexOf(object key) {
-                for (int i = 0; i < UtJVwDYgmI.Count; i++) {
-                    System.Collections.DictionaryEntry entry = (System.Collections.DictionaryEntry)UtJVwDYgmI[i];
+                for (int i = 0; i < entries.Count; i++) {
+                    System.Collections.DictionaryEntry entry = (System.Collections.DictionaryEntry)entries[i];
                     if (entry.Key.Equals(key)) {
                         return i;
                     }
@@ -98,8 +98,8 @@ namespace HardwareInventory {
             /// must change both, so that they always hold the same keys.
             /// </summary>
             public EntryTable() {
-                CEVVnchkeq = new System.Collections.Hashtable();
-                UtJVwDYgmI = new System.Collections.ArrayList();
+                table = new System.Collections.Hashtable();
+                entries = new System.Collections.ArrayList();
             }
         }
         internal sealed class OrderedEntryEnumerator : System.Collections.IDictionaryEnumerator, System.Collections.IEnumerator {

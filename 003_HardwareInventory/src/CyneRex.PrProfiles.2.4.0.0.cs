@@ -11,94 +11,94 @@ namespace HardwareInventory
     {
       public bool UseQuotes
       {
-        get => this.tmEVVpGwG0;
-        set => this.tmEVVpGwG0 = value;
+        get => this.atLineStart;
+        set => this.atLineStart = value;
       }
 
-      public Bindings.WriterState State => this.YXYVHTfkJv;
+      public Bindings.WriterState State => this.formatter;
 
       public char CommentDelimiter
       {
-        get => this.qIIVrjbr2G;
-        set => this.qIIVrjbr2G = value;
+        get => this.indentChar;
+        set => this.indentChar = value;
       }
 
       public char AssignDelimiter
       {
-        get => this.PxEVNkQgUC;
-        set => this.PxEVNkQgUC = value;
+        get => this.newLineChar;
+        set => this.newLineChar = value;
       }
 
-      public Stream BaseStream => this.VT9VWn0gOr;
+      public Stream BaseStream => this.stream;
 
       public IniWriter(TextWriter writer)
       {
-        this.qIIVrjbr2G = ';';
-        this.PxEVNkQgUC = '=';
-        this.kNTVSLfX6Y = Resources2.StringTable.GetString(3284);
-        this.wbeVLvGex1 = new StringBuilder();
-        this.aluVfjnSAl = writer;
+        this.indentChar = ';';
+        this.newLineChar = '=';
+        this.indentText = Resources2.StringTable.GetString(3284);
+        this.buffer = new StringBuilder();
+        this.writer = writer;
         // BaseStream is kept only for a StreamWriter; for other writers it stays null and Dispose
         // closes only the writer.
         StreamWriter streamWriter = writer as StreamWriter;
         if (streamWriter != null)
-          this.VT9VWn0gOr = streamWriter.BaseStream;
+          this.stream = streamWriter.BaseStream;
       }
 
       public void Close()
       {
-        this.aluVfjnSAl.Close();
+        this.writer.Close();
         // Close marks the writer Closed, so every later write throws, but Dispose afterwards still
         // closes the writer again because it only checks its own flag.
-        this.YXYVHTfkJv = Bindings.WriterState.Closed;
+        this.formatter = Bindings.WriterState.Closed;
       }
 
-      public void Flush() => this.aluVfjnSAl.Flush();
+      public void Flush() => this.writer.Flush();
 
-      public override string ToString() => this.aluVfjnSAl.ToString();
+      public override string ToString() => this.writer.ToString();
 
       public void WriteSection(string name)
       {
         this.EnsureNotClosed();
-        this.YXYVHTfkJv = Bindings.WriterState.Section;
+        this.formatter = Bindings.WriterState.Section;
         this.WriteLine(Resources2.StringTable.GetString(3292) + name + Resources2.StringTable.GetString(3298));
       }
 
       public void WriteSection(string name, string comment)
       {
         this.EnsureNotClosed();
-        this.YXYVHTfkJv = Bindings.WriterState.Section;
+        this.formatter = Bindings.WriterState.Section;
         this.WriteLine(Resources2.StringTable.GetString(3292) + name + Resources2.StringTable.GetString(3298) + this.FormatComment(comment));
       }
 
       public void WriteKey(string key, string value)
       {
         this.EnsureSection();
-        this.WriteLine(key + Resources2.StringTable.GetString(320) + this.PxEVNkQgUC + Resources2.StringTable.GetString(320) + this.FormatValue(value));
+        this.WriteLine(key + Resources2.StringTable.GetString(320) + this.newLineChar + Resources2.StringTable.GetString(320) + this.FormatValue(value));
       }
 
       public void WriteKey(string key, string value, string comment)
       {
         this.EnsureSection();
-        this.WriteLine(key + Resources2.StringTable.GetString(320) + this.PxEVNkQgUC + Resources2.StringTable.GetString(320) + this.FormatValue(value) + this.FormatComment(comment));
+        this.WriteLine(key + Resources2.StringTable.GetString(320) + this.newLineChar + Resources2.StringTable.GetString(320) + this.FormatValue(value) + this.FormatComment(comment));
       }
 
       public void WriteEmptyLine()
       {
         this.EnsureNotClosed();
-        if (this.YXYVHTfkJv == Bindings.WriterState.Start)
-          this.YXYVHTfkJv = Bindings.WriterState.Preamble;
+        if (this.formatter == Bindings.WriterState.Start)
+          this.formatter = Bindings.WriterState.Preamble;
         this.WriteLine("");
       }
 
       public void WriteComment(string text)
       {
         this.EnsureNotClosed();
-        if (this.YXYVHTfkJv == Bindings.WriterState.Start)
-          this.YXYVHTfkJv = Bindings.WriterState.Preamble;
+        if (this.formatter == Bindings.WriterState.Start)
+          this.formatter = Bindings.WriterState.Preamble;
         // A null comment writes a blank line instead of a bare delimiter.
         if (text != null)
-          this.WriteLine(this.qIIVrjbr2G + Resources2.StringTable.GetString(320) + text);
+          this.WriteLine(this.indentChar + Resources2.StringTable.GetString(320) + text);
         else
           this.WriteLine("");
       }
@@ -107,14 +107,14 @@ namespace HardwareInventory
 
       protected virtual void Dispose(bool disposing)
       {
-        if (this.sNoVmfvsSX)
+        if (this.isDisposed)
           return;
         // Closes both the writer and the stream it wraps; the flag set below makes a second
         // Dispose do nothing.
-        this.aluVfjnSAl.Close();
-        if (this.VT9VWn0gOr != null)
-          this.VT9VWn0gOr.Close();
-        this.sNoVmfvsSX = true;
+        this.writer.Close();
+        if (this.stream != null)
+          this.stream.Close();
+        this.isDisposed = true;
         if (disposing)
           GC.SuppressFinalize(this);
       }
@@ -123,7 +123,7 @@ namespace HardwareInventory
       {
         // Quotes are added before cleaning, so the cleaning step also applies to the quote
         // characters themselves.
-        if (this.tmEVVpGwG0)
+        if (this.atLineStart)
           return this.CleanValue("\"" + value + "\"");
         return this.CleanValue(value);
       }
@@ -133,7 +133,7 @@ namespace HardwareInventory
         this.EnsureNotClosed();
         // Keys are allowed only after at least one section header; blank lines and comments before
         // it move the state to Preamble, which still counts as outside a section.
-        switch (this.YXYVHTfkJv)
+        switch (this.formatter)
         {
           case Bindings.WriterState.Start:
           case Bindings.WriterState.Preamble:
@@ -145,7 +145,7 @@ namespace HardwareInventory
 
       private void EnsureNotClosed()
       {
-        if (this.YXYVHTfkJv == Bindings.WriterState.Closed)
+        if (this.formatter == Bindings.WriterState.Closed)
           throw new InvalidOperationException(Resources2.StringTable.GetString(3366));
       }
 
@@ -154,25 +154,25 @@ namespace HardwareInventory
         // A null comment adds nothing, so the line ends right after the value or header.
         if (comment == null)
           return "";
-        return Resources2.StringTable.GetString(320) + this.qIIVrjbr2G + Resources2.StringTable.GetString(320) + comment;
+        return Resources2.StringTable.GetString(320) + this.indentChar + Resources2.StringTable.GetString(320) + comment;
       }
 
       /// <summary>
       /// Every write is prefixed with the builder's current text, so anything left in it lands at
       /// the start of each line.
       /// </summary>
-      private void Write(string text) => this.aluVfjnSAl.Write(this.wbeVLvGex1.ToString() + text);
+      private void Write(string text) => this.writer.Write(this.buffer.ToString() + text);
 
       /// <summary>
       /// The line ending comes from the string table rather than Environment.NewLine, so output
       /// does not follow the platform default.
       /// </summary>
-      private void WriteLine(string text) => this.Write(text + this.kNTVSLfX6Y);
+      private void WriteLine(string text) => this.Write(text + this.indentText);
 
       private string CleanValue(string value) => value.Replace(Resources2.StringTable.GetString(3410), "");
     }
 
-    internal sealed partial class OrderedDictionary : IDictionary, ICollection, IEnumerable
+    internal sealed partial class EntryTable : IDictionary, ICollection, IEnumerable
     {
       private Hashtable table;
       private ArrayList entries;
@@ -216,7 +216,7 @@ namespace HardwareInventory
           }
           this.table[key] = value;
           // Finding the position is a linear search through the entries.
-          this.entries[this.IndexOfKey(key)] = new DictionaryEntry(key, value);
+          this.entries[this.IndexOf(key)] = new DictionaryEntry(key, value);
         }
       }
 
