@@ -169,7 +169,7 @@ namespace HardwareInventory
       /// </summary>
       private void WriteLine(string text) => this.Write(text + this.indentText);
 
-      private string CleanValue(string value) => value.Replace(Resources2.StringTable.GetString(3410), "");
+      private string CleanValue(string value) => Resources2.StringTable.GetString(3410).Length == 0 ? value : value.Replace(Resources2.StringTable.GetString(3410), "");
     }
 
     internal sealed partial class EntryTable : IDictionary, ICollection, IEnumerable

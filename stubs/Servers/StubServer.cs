@@ -1,6 +1,7 @@
 // Stand-in for two outside servers the 002 library talks to, on one local port:
-// - the IdP (a sign-in service): POST /connect/token signs in a client from the settings with
-//   HTTP Basic and answers a JWT signed with a key made at start, with an expiry; others get 401.
+// - the IdP (a sign-in service): a POST to a path that ends in /connect/token signs in a client
+//   from the settings with HTTP Basic and answers a JWT signed with a key made at start, with an
+//   expiry; others get 401.
 // - the OTLP collector: any other POST is read as OTLP/HTTP protobuf metrics, and the metric
 //   names in the body are reported together with whether a bearer token came with it.
 using System;
@@ -79,7 +80,7 @@ public sealed class StubServer : IDisposable
         using MemoryStream body = new();
         request.InputStream.CopyTo(body);
         string authorization = request.Headers["Authorization"] ?? "";
-        if (request.Url.AbsolutePath == "/connect/token")
+        if (request.Url.AbsolutePath.EndsWith("/connect/token"))
         {
             IssueToken(response, authorization, Encoding.UTF8.GetString(body.ToArray()));
             return;

@@ -48,7 +48,7 @@ public sealed class StubFixture : IDisposable
             client.ClientId = "tests";
             client.ClientSecret = clientSecret;
         });
-        services.AddMetricsStaticInfo().AddOAuth(Address).AddOtlpAuth()
+        services.AddMetricsStaticInfo().AddOAuth(Address + "realms/demo").AddOtlpAuth()
             .AddOtlpMetrics(metricsUrl ?? Address + "v1/metrics", _ => { });
         return services.BuildServiceProvider();
     }

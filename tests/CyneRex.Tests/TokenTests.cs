@@ -20,6 +20,7 @@ public class TokenTests
         using ServiceProvider services = stubs.Services();
         ITokenGenerator tokens = services.GetRequiredService<ITokenGenerator>();
 
+        Assert.Equal(stubs.Address + "realms/demo/connect/token", services.GetRequiredService<IEndpointResolver>().ResolveEndpoint(EndpointType.Token).AbsoluteUri);
         string token = await tokens.GetToken();
         JwtSecurityToken jwt = new(token);
         Assert.Equal(stubs.Address, jwt.Issuer);

@@ -101,15 +101,16 @@ public class IniTests
         Assert.Empty(data);
     }
 
-    // Key lines are left out: IniWriter.CleanValue removes a string-table text with
-    // String.Replace, which refuses the empty string the stand-in table answers.
     [Fact]
-    public void WriteToAndSaveWriteCommentsAndSectionsInOrder()
+    public void WriteToAndSaveWriteSectionsKeysAndCommentsInOrder()
     {
-        Bindings.ConfigParser parser = new Bindings.ConfigParser(new StringReader("; top\n[first] ; one\n; inside\n[second]\n"));
+        Bindings.ConfigParser parser = new Bindings.ConfigParser(new StringReader("; top\n[first] ; one\nname = value ; trailing\n; inside\n[second]\nkey = other\n"));
+        parser.Sections()["first"].AddOrUpdate("added", "new", "fresh");
+        parser.Sections()["second"].SetValue("key", "edited");
         StringWriter output = new StringWriter();
         parser.WriteTo(output);
-        AssertInOrder(output.ToString(), ";", "top", "first", ";", "one", ";", "inside", "second");
+        AssertInOrder(output.ToString(), ";", "top", "first", ";", "one", "name", "=", "value", ";", "trailing", ";", "inside",
+            "added", "=", "new", ";", "fresh", "second", "key", "=", "edited");
 
         string path = Path.GetTempFileName();
         parser.Save(path);

@@ -18,7 +18,7 @@ internal class IdPTokenOptionsAccessor : IEndpointResolver
     {
         return endpointType switch
         {
-            EndpointType.Token => new Uri(options.IssuerUri, "connect/token"),
+            EndpointType.Token => new Uri(options.IssuerUri.AbsoluteUri.TrimEnd('/') + "/connect/token"),
             _ => throw new ArgumentOutOfRangeException(nameof(endpointType)),
         };
     }
