@@ -198,9 +198,12 @@ namespace HardwareInventory
                             sections.AddSection(section);
                             break;
                         case LineKind.Entry:
-                            // Entries are added to the current section without a null check, so a
-                            // key line that appears before any section header reaches AddEntry
-                            // with a null section.
+                            // A key line before any section header has no section to go to, so it
+                            // is a parse error at that line.
+                            if (!inSection)
+                            {
+                                throw new IniParseException(reader, (string)GetLineName(reader));
+                            }
                             AddEntry(section, GetLineName(reader), GetLineValue(reader), reader.QyHBMG1Y3L());
                             break;
                         case LineKind.Comment:

@@ -192,14 +192,19 @@ namespace HardwareInventory {
                         }
                         catch {
                         }
+                        finally {
+                            DisposeObject(item);
+                        }
                     }
                 }
                 finally {
-                    // The enumerator is disposed even when the loop exits early through break or
-                    // an exception.
+                    // The enumerator, the collection and the class are disposed even when the loop
+                    // exits early through break or an exception.
                     if (enumerator != null) {
                         DisposeObject(enumerator);
                     }
+                    DisposeObject(instances);
+                    DisposeObject(managementClass);
                 }
                 if (IsEqualText(deviceId, string.Empty)) {
                     deviceId = "";
@@ -275,12 +280,17 @@ namespace HardwareInventory {
                         }
                         catch {
                         }
+                        finally {
+                            DisposeObject(item);
+                        }
                     }
                 }
                 finally {
                     if (enumerator != null) {
                         ((IDisposable)enumerator).Dispose();
                     }
+                    DisposeObject(instances);
+                    DisposeObject(managementClass);
                 }
                 if (IsEqualText(deviceId, string.Empty)) {
                     deviceId = "";

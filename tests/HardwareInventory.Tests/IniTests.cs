@@ -59,6 +59,9 @@ public class IniTests
         Bindings.IniParseException error = Assert.Throws<Bindings.IniParseException>(() => new Bindings.ConfigParser(new StringReader("[s]\nkey = 1\nbare word\n")));
         Assert.Equal(3, error.LineNumber());
         Assert.Equal(9, error.ColumnNumber());
+
+        error = Assert.Throws<Bindings.IniParseException>(() => new Bindings.ConfigParser(new StringReader("; top\nkey = 1\n[s]\n")));
+        Assert.Equal(2, error.LineNumber());
     }
 
     [Fact]
