@@ -57,12 +57,6 @@ namespace HardwareInventory
             internal static object EncodingGetBytes(object encoding, object text) { return ((Encoding)encoding).GetBytes((string)text); }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            internal static object GetUnicodeEncoding() { return Encoding.Unicode; }
-
-            [MethodImpl(MethodImplOptions.NoInlining)]
-            internal static int GetStringLength(object text) { return ((string)text).Length; }
-
-            [MethodImpl(MethodImplOptions.NoInlining)]
             internal static object StringToUpper(object text) { return ((string)text).ToUpper(); }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
@@ -78,9 +72,6 @@ namespace HardwareInventory
             internal static int ArrayListAdd(object list, object item) { return ((ArrayList)list).Add(item); }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            internal static object GetManagementInstances(object managementClass) { return ((ManagementClass)managementClass).GetInstances(); }
-
-            [MethodImpl(MethodImplOptions.NoInlining)]
             internal static object GetManagementEnumerator(object collection) { return ((ManagementObjectCollection)collection).GetEnumerator(); }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
@@ -94,9 +85,6 @@ namespace HardwareInventory
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             internal static object GetManagementProperty(object item, object name) { return ((ManagementBaseObject)item)[(string)name]; }
-
-            [MethodImpl(MethodImplOptions.NoInlining)]
-            internal static void DisposeObject(object target) { ((IDisposable)target).Dispose(); }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             internal static object TrimString(object text) { return ((string)text).Trim(); }
