@@ -1,5 +1,6 @@
-// Example for 001 and 002: wires the metrics and token plumbing against the IdP and OTLP collector
-// stand-ins (stubs/Servers) at the address in the first argument, exports once and exits.
+// Example for Global.Config and CyneRex: wires the metrics and token plumbing against the IdP and
+// OTLP collector stand-ins (stubs/Servers) at the address in the first argument, exports once and
+// exits.
 using System;
 using System.Net.Http;
 using CyneRex.OpenMetrics.Autorization;

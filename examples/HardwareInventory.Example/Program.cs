@@ -1,4 +1,4 @@
-// Example for 003: shows the progress form while the machine id is built, prints the id and exits.
+// Example for HardwareInventory: shows the progress form while the machine id is built, prints the id and exits.
 using System;
 using System.Windows.Forms;
 using HardwareInventory;

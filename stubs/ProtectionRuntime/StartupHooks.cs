@@ -1,5 +1,5 @@
-// Stand-ins for the protection runtime's start-up hooks, which the obfuscated 003 code calls
-// before its own work. The runtime itself is not part of this project: these do nothing.
+// Stand-ins for the protection runtime's start-up hooks, which the obfuscated HardwareInventory
+// code calls before its own work. The runtime itself is not part of this project: these do nothing.
 namespace Monitor
 {
     internal static class Bootstrap2

@@ -1,5 +1,5 @@
-// Stand-in for the protection runtime's string table, which the obfuscated 003 code reads by id.
-// The product's strings are hidden and stay hidden: this table holds none and answers
+// Stand-in for the protection runtime's string table, which the obfuscated HardwareInventory code
+// reads by id. The product's strings are hidden and stay hidden: this table holds none and answers
 // string.Empty for every id. The digest the builders index is MD5, computed for real.
 using System.Security.Cryptography;
 

@@ -1,4 +1,4 @@
-// Stand-in for two outside servers the 002 library talks to, on one local port:
+// Stand-in for two outside servers the CyneRex library talks to, on one local port:
 // - the IdP (a sign-in service): a POST to a path that ends in /connect/token signs in a client
 //   from the settings with HTTP Basic and answers a JWT signed with a key made at start, with an
 //   expiry; others get 401.
