@@ -20,7 +20,7 @@ namespace HardwareInventory
                 // Line and column are reported as 0 when the exception was not tied to a reader.
                 if (errorLine != null)
                 {
-                    return qmNosWRWP0d6UyNf5J1(errorLine);
+                    return GetLineNumber(errorLine);
                 }
 
                 return 0;
@@ -31,7 +31,7 @@ namespace HardwareInventory
             {
                 if (errorLine != null)
                 {
-                    return errorLine.pc8BYDhNIP();
+                    return errorLine.GetColumn();
                 }
 
                 return 0;
@@ -45,14 +45,14 @@ namespace HardwareInventory
                     // Without a reader, the message is returned without position details.
                     if (errorLine == null)
                     {
-                        return (string)pPNhltR9uioSjCA0ujP(this);
+                        return (string)GetReason(this);
                     }
 
                     // The formatted message is built from three values in this order: the base
                     // message, the column number, then the line number.
-                    return (string)oRQ7Q4RtS5UsDYhJGRI(OA8dybRTheFx9CDHHKN(), IJTOvURw7YapKIMB2T3(2736), new object[3]
+                    return (string)FormatText(GetCurrentCulture(), LookupString(2736), new object[3]
                     {
-                        pPNhltR9uioSjCA0ujP(this),
+                        GetReason(this),
                         ColumnNumber(),
                         LineNumber()
                     });
@@ -78,7 +78,7 @@ namespace HardwareInventory
                 // The parsing constructors fill sections and file-level comments in one pass; the
                 // parameterless constructor leaves both collections empty for building data in
                 // code.
-                ParseLine(ReadNextLine(textReader, state));
+                ParseLines(CreateReader(textReader, state));
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
@@ -86,7 +86,7 @@ namespace HardwareInventory
             {
                 sections = new ConfigData();
                 comments = new ArrayList();
-                ParseLine(reader);
+                ParseLines(reader);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
@@ -114,7 +114,7 @@ namespace HardwareInventory
                     while (enumerator.MoveNext())
                     {
                         string comment = (string)enumerator.Current;
-                        WriteLine(writer, comment);
+                        WriteComment(writer, comment);
                     }
                 }
                 finally
@@ -135,7 +135,7 @@ namespace HardwareInventory
                     ConfigNode section = (ConfigNode)GetSectionAt(sections, sectionIndex);
                     // Each section header is written before its entries, with the section name and
                     // the stored value of the section.
-                    WriteEntry(writer, GetSectionName(section), GetSectionEntries(section));
+                    WriteSection(writer, GetSectionName(section), GetSectionValue(section));
                     for (int entryIndex = 0; entryIndex < GetSectionSize(section); entryIndex++)
                     {
                         IniEntry entry = (IniEntry)GetEntryAt(section, entryIndex);
@@ -144,13 +144,13 @@ namespace HardwareInventory
                         switch (GetEntryKind(entry))
                         {
                             case LineKind.Entry:
-                                // An entry is written from three parts, its name and two stored
-                                // strings, so the text kept at parse time can be written back with
+                                // An entry is written from three parts, its name, value and
+                                // comment, so the comment kept at parse time is written back with
                                 // it.
-                                WriteTriple(writer, GetEntryName(entry), entry.Do9B9SMV5a(), entry.wIABfapvD7());
+                                WriteKey(writer, GetEntryName(entry), entry.GetValue(), entry.GetComment());
                                 break;
                             case LineKind.Comment:
-                                writer.WriteComment((string)GetEntryValue(entry));
+                                writer.WriteComment((string)GetEntryComment(entry));
                                 break;
                         }
                     }
@@ -172,11 +172,11 @@ namespace HardwareInventory
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            private void ParseLine(IniLineReader reader)
+            private void ParseLines(IniLineReader reader)
             {
                 // The skip flag is cleared before the loop starts; the loop then reads lines until
                 // the reader reports no more.
-                SetSkipFlag(reader, false);
+                SetSkipComments(reader, false);
                 bool inSection = false;
                 ConfigNode section = null;
                 while (HasMoreLines(reader))
@@ -194,7 +194,7 @@ namespace HardwareInventory
                             }
                             // The section is created from both the header name and the full line
                             // text, so the header line's text travels with the section.
-                            section = new ConfigNode((string)GetLineName(reader), (string)GetLineText(reader));
+                            section = new ConfigNode((string)GetLineName(reader), (string)GetLineComment(reader));
                             sections.AddSection(section);
                             break;
                         case LineKind.Entry:
@@ -204,7 +204,7 @@ namespace HardwareInventory
                             {
                                 throw new IniParseException(reader, (string)GetLineName(reader));
                             }
-                            AddEntry(section, GetLineName(reader), GetLineValue(reader), reader.QyHBMG1Y3L());
+                            AddEntry(section, GetLineName(reader), GetLineValue(reader), reader.GetComment());
                             break;
                         case LineKind.Comment:
                             // Comment lines before the first section header go to the file-level
@@ -212,39 +212,39 @@ namespace HardwareInventory
                             // current section instead.
                             if (inSection)
                             {
-                                SetSectionValue(section, GetLineText(reader));
+                                AddSectionComment(section, GetLineComment(reader));
                             }
                             else
                             {
-                                comments.Add(GetLineText(reader));
+                                comments.Add(GetLineComment(reader));
                             }
                             break;
                     }
                 }
 
-                // AdvanceLine runs once, after the loop ends, not once per line.
-                AdvanceLine(reader);
+                // The reader is closed once, after the loop ends.
+                CloseReader(reader);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            private IniLineReader ReadNextLine(TextReader textReader, ParseState state)
+            private IniLineReader CreateReader(TextReader textReader, ParseState state)
             {
                 IniLineReader reader = new IniLineReader(textReader);
                 // Any state other than ColonDelimited or Relaxed leaves the reader with its
                 // default settings.
                 switch (state)
                 {
-                    // Both non-default modes clear the read flag before applying their own
+                    // Both non-default modes turn strict mode off before applying their own
                     // setting.
                     case ParseState.ColonDelimited:
-                        SetReadFlag(reader, false);
+                        SetStrict(reader, false);
                         // In colon mode the colon is passed as the only key/value separator
                         // character.
-                        reader.ec5IREtBRw(new char[] { ':' });
+                        reader.SetDelimiters(new char[] { ':' });
                         break;
                     case ParseState.Relaxed:
-                        SetReadFlag(reader, false);
-                        reader.N3A3Bw1awB(true);
+                        SetStrict(reader, false);
+                        reader.SetRelaxed(true);
                         break;
                 }
 
@@ -258,7 +258,7 @@ namespace HardwareInventory
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            internal static void WriteLine(object writer, object text)
+            internal static void WriteComment(object writer, object text)
             {
                 ((IniWriter)writer).WriteComment((string)text);
             }
@@ -282,13 +282,13 @@ namespace HardwareInventory
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            internal static object GetSectionEntries(object section)
+            internal static object GetSectionValue(object section)
             {
                 return ((ConfigNode)section).GetValue();
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            internal static void WriteEntry(object writer, object name, object value)
+            internal static void WriteSection(object writer, object name, object value)
             {
                 ((IniWriter)writer).WriteSection((string)name, (string)value);
             }
@@ -302,7 +302,7 @@ namespace HardwareInventory
             [MethodImpl(MethodImplOptions.NoInlining)]
             internal static LineKind GetEntryKind(object entry)
             {
-                return ((IniEntry)entry).vpUB4o2ra9();
+                return ((IniEntry)entry).GetKind();
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
@@ -312,15 +312,15 @@ namespace HardwareInventory
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            internal static void WriteTriple(object writer, object first, object second, object third)
+            internal static void WriteKey(object writer, object name, object value, object comment)
             {
-                ((IniWriter)writer).WriteKey((string)first, (string)second, (string)third);
+                ((IniWriter)writer).WriteKey((string)name, (string)value, (string)comment);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            internal static object GetEntryValue(object entry)
+            internal static object GetEntryComment(object entry)
             {
-                return ((IniEntry)entry).wIABfapvD7();
+                return ((IniEntry)entry).GetComment();
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
@@ -342,27 +342,27 @@ namespace HardwareInventory
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            internal static void SetSkipFlag(object reader, bool value)
+            internal static void SetSkipComments(object reader, bool value)
             {
-                ((IniLineReader)reader).Y9I30VPWLS(value);
+                ((IniLineReader)reader).SetSkipComments(value);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             internal static LineKind GetLineKind(object reader)
             {
-                return ((IniLineReader)reader).KvGBkOChoT();
+                return ((IniLineReader)reader).GetKind();
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            internal static object GetLineText(object reader)
+            internal static object GetLineComment(object reader)
             {
-                return ((IniLineReader)reader).QyHBMG1Y3L();
+                return ((IniLineReader)reader).GetComment();
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            internal static void SetSectionValue(object section, object value)
+            internal static void AddSectionComment(object section, object text)
             {
-                ((ConfigNode)section).AddUnique((string)value);
+                ((ConfigNode)section).AddUnique((string)text);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
@@ -380,7 +380,7 @@ namespace HardwareInventory
             [MethodImpl(MethodImplOptions.NoInlining)]
             internal static object GetLineValue(object reader)
             {
-                return ((IniLineReader)reader).l4DBQmgHRy();
+                return ((IniLineReader)reader).GetValue();
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
@@ -392,19 +392,19 @@ namespace HardwareInventory
             [MethodImpl(MethodImplOptions.NoInlining)]
             internal static bool HasMoreLines(object reader)
             {
-                return ((IniLineReader)reader).PwEvBLA9Gw();
+                return ((IniLineReader)reader).ReadNext();
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            internal static void AdvanceLine(object reader)
+            internal static void CloseReader(object reader)
             {
-                ((IniLineReader)reader).wvgvZw0avL();
+                ((IniLineReader)reader).Close();
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            internal static void SetReadFlag(object reader, bool value)
+            internal static void SetStrict(object reader, bool value)
             {
-                ((IniLineReader)reader).kBP3dw9irQ(value);
+                ((IniLineReader)reader).SetStrict(value);
             }
         }
     }

@@ -192,8 +192,8 @@ namespace HardwareInventory
                 else
                 {
                     entry = (IniEntry)GetItem(entries, entryName);
-                    entry.sL8Bu01fDm(entryValue);
-                    entry.CMjB6vQYn0(null);
+                    entry.SetValue(entryValue);
+                    entry.SetComment(null);
                 }
             }
 
@@ -254,7 +254,7 @@ namespace HardwareInventory
             [MethodImpl(MethodImplOptions.NoInlining)]
             internal static object ReadEntryValue(object entry)
             {
-                return ((IniEntry)entry).Do9B9SMV5a();
+                return ((IniEntry)entry).GetValue();
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
@@ -266,7 +266,7 @@ namespace HardwareInventory
             [MethodImpl(MethodImplOptions.NoInlining)]
             internal static LineKind GetEntryKind(object entry)
             {
-                return ((IniEntry)entry).vpUB4o2ra9();
+                return ((IniEntry)entry).GetKind();
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
@@ -290,13 +290,13 @@ namespace HardwareInventory
             [MethodImpl(MethodImplOptions.NoInlining)]
             internal static void SetEntryValue(object entry, object entryValue)
             {
-                ((IniEntry)entry).sL8Bu01fDm((string)entryValue);
+                ((IniEntry)entry).SetValue((string)entryValue);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             internal static void SetEntryComment(object entry, object comment)
             {
-                ((IniEntry)entry).CMjB6vQYn0((string)comment);
+                ((IniEntry)entry).SetComment((string)comment);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
@@ -501,19 +501,19 @@ namespace HardwareInventory
             /// </summary>
             private int indentLevel;
 
-            private bool atLineStart;
+            private bool useQuotes;
 
-            private WriterState formatter;
+            private WriterState state;
 
-            private char indentChar;
+            private char commentDelimiter;
 
-            private char newLineChar;
+            private char assignDelimiter;
 
             private TextWriter writer;
 
-            private string indentText;
+            private string newLine;
 
-            private StringBuilder buffer;
+            private StringBuilder indent;
 
             private Stream stream;
 
@@ -529,19 +529,19 @@ namespace HardwareInventory
                 [MethodImpl(MethodImplOptions.NoInlining)]
                 set
                 {
-                    // A negative level is rejected before any field or the buffer changes, so the
+                    // A negative level is rejected before any field or the indent changes, so the
                     // old level stays in force.
                     if (value < 0)
                     {
-                        throw new ArgumentException((string)HskuidKmwhjReWGmEuB(3226));
+                        throw new ArgumentException((string)LookupString(3226));
                     }
                     indentLevel = value;
-                    gsbare6g2HFrCra0h8E(buffer, 0, UANq4BKzveFdPvHkZwL(buffer));
+                    RemoveText(indent, 0, GetTextLength(indent));
                     // Passes one space per level, so level 3 makes three calls and level 0 makes
-                    // none. The literal ' ' is used here, not the indentChar field.
+                    // none.
                     for (int index = 0; index < value; index++)
                     {
-                        NjMeqK6enrRQgUt28g3(buffer, ' ');
+                        AppendChar(indent, ' ');
                     }
                 }
             }

@@ -9,7 +9,7 @@ namespace HardwareInventory
     internal sealed partial class Bindings
     {
         /// <summary>
-        /// The kind of one INI line. ParseLine and WriteTo call a key/value line Entry, ConfigNode
+        /// The kind of one INI line. ParseLines and WriteTo call a key/value line Entry, ConfigNode
         /// calls it KeyValue: both name the same value.
         /// </summary>
         internal enum LineKind
@@ -65,31 +65,31 @@ namespace HardwareInventory
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            public string Do9B9SMV5a()
+            public string GetValue()
             {
                 return value;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            public string wIABfapvD7()
+            public string GetComment()
             {
                 return comment;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            public LineKind vpUB4o2ra9()
+            public LineKind GetKind()
             {
                 return kind;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            public void sL8Bu01fDm(string text)
+            public void SetValue(string text)
             {
                 value = text;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            public void CMjB6vQYn0(string text)
+            public void SetComment(string text)
             {
                 comment = text;
             }
@@ -147,49 +147,49 @@ namespace HardwareInventory
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            public LineKind KvGBkOChoT()
+            public LineKind GetKind()
             {
                 return kind;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            public string l4DBQmgHRy()
+            public string GetValue()
             {
                 return value;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            public string QyHBMG1Y3L()
+            public string GetComment()
             {
                 return comment;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            public int pc8BYDhNIP()
+            public int GetColumn()
             {
                 return column;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            public void Y9I30VPWLS(bool skip)
+            public void SetSkipComments(bool skip)
             {
                 skipComments = skip;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            public void kBP3dw9irQ(bool strict)
+            public void SetStrict(bool strict)
             {
                 this.strict = strict;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            public void ec5IREtBRw(char[] delimiters)
+            public void SetDelimiters(char[] delimiters)
             {
                 this.delimiters = delimiters;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            public void N3A3Bw1awB(bool relaxed)
+            public void SetRelaxed(bool relaxed)
             {
                 this.relaxed = relaxed;
             }
@@ -198,7 +198,7 @@ namespace HardwareInventory
             /// Reads the next line that is not skipped; false at the end of the text.
             /// </summary>
             [MethodImpl(MethodImplOptions.NoInlining)]
-            public bool PwEvBLA9Gw()
+            public bool ReadNext()
             {
                 StringBuilder line = new StringBuilder();
                 int read = ReadChar(reader);
@@ -290,7 +290,7 @@ namespace HardwareInventory
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            public void wvgvZw0avL()
+            public void Close()
             {
                 Dispose();
             }
@@ -312,31 +312,31 @@ namespace HardwareInventory
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            internal static int qmNosWRWP0d6UyNf5J1(object reader)
+            internal static int GetLineNumber(object reader)
             {
                 return ((IniLineReader)reader).LineNumber;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            internal static object pPNhltR9uioSjCA0ujP(object exception)
+            internal static object GetReason(object exception)
             {
                 return ((IniParseException)exception).reason;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            internal static object oRQ7Q4RtS5UsDYhJGRI(object provider, object format, object args)
+            internal static object FormatText(object provider, object format, object args)
             {
                 return string.Format((IFormatProvider)provider, (string)format, (object[])args);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            internal static object OA8dybRTheFx9CDHHKN()
+            internal static object GetCurrentCulture()
             {
                 return CultureInfo.CurrentCulture;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            internal static object IJTOvURw7YapKIMB2T3(int id)
+            internal static object LookupString(int id)
             {
                 return Resources2.StringTable.qSF0uBhgQ(id);
             }
@@ -345,7 +345,7 @@ namespace HardwareInventory
         internal sealed partial class ConfigParser
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            internal static void Pulse()
+            internal static void RunDeferredAction()
             {
                 global::Bootstrap.Bootstrapper.Warmup();
             }
@@ -354,25 +354,25 @@ namespace HardwareInventory
         internal partial class IniWriter
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            internal static object HskuidKmwhjReWGmEuB(int id)
+            internal static object LookupString(int id)
             {
                 return Resources2.StringTable.GetString(id);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            internal static object gsbare6g2HFrCra0h8E(object builder, int start, int length)
+            internal static object RemoveText(object builder, int start, int length)
             {
                 return ((StringBuilder)builder).Remove(start, length);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            internal static int UANq4BKzveFdPvHkZwL(object builder)
+            internal static int GetTextLength(object builder)
             {
                 return ((StringBuilder)builder).Length;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            internal static object NjMeqK6enrRQgUt28g3(object builder, char value)
+            internal static object AppendChar(object builder, char value)
             {
                 return ((StringBuilder)builder).Append(value);
             }

@@ -11,32 +11,32 @@ namespace HardwareInventory
     {
       public bool UseQuotes
       {
-        get => this.atLineStart;
-        set => this.atLineStart = value;
+        get => this.useQuotes;
+        set => this.useQuotes = value;
       }
 
-      public Bindings.WriterState State => this.formatter;
+      public Bindings.WriterState State => this.state;
 
       public char CommentDelimiter
       {
-        get => this.indentChar;
-        set => this.indentChar = value;
+        get => this.commentDelimiter;
+        set => this.commentDelimiter = value;
       }
 
       public char AssignDelimiter
       {
-        get => this.newLineChar;
-        set => this.newLineChar = value;
+        get => this.assignDelimiter;
+        set => this.assignDelimiter = value;
       }
 
       public Stream BaseStream => this.stream;
 
       public IniWriter(TextWriter writer)
       {
-        this.indentChar = ';';
-        this.newLineChar = '=';
-        this.indentText = Resources2.StringTable.GetString(3284);
-        this.buffer = new StringBuilder();
+        this.commentDelimiter = ';';
+        this.assignDelimiter = '=';
+        this.newLine = Resources2.StringTable.GetString(3284);
+        this.indent = new StringBuilder();
         this.writer = writer;
         // BaseStream is kept only for a StreamWriter; for other writers it stays null and Dispose
         // closes only the writer.
@@ -50,7 +50,7 @@ namespace HardwareInventory
         this.writer.Close();
         // Close marks the writer Closed, so every later write throws, but Dispose afterwards still
         // closes the writer again because it only checks its own flag.
-        this.formatter = Bindings.WriterState.Closed;
+        this.state = Bindings.WriterState.Closed;
       }
 
       public void Flush() => this.writer.Flush();
@@ -60,45 +60,45 @@ namespace HardwareInventory
       public void WriteSection(string name)
       {
         this.EnsureNotClosed();
-        this.formatter = Bindings.WriterState.Section;
+        this.state = Bindings.WriterState.Section;
         this.WriteLine(Resources2.StringTable.GetString(3292) + name + Resources2.StringTable.GetString(3298));
       }
 
       public void WriteSection(string name, string comment)
       {
         this.EnsureNotClosed();
-        this.formatter = Bindings.WriterState.Section;
+        this.state = Bindings.WriterState.Section;
         this.WriteLine(Resources2.StringTable.GetString(3292) + name + Resources2.StringTable.GetString(3298) + this.FormatComment(comment));
       }
 
       public void WriteKey(string key, string value)
       {
         this.EnsureSection();
-        this.WriteLine(key + Resources2.StringTable.GetString(320) + this.newLineChar + Resources2.StringTable.GetString(320) + this.FormatValue(value));
+        this.WriteLine(key + Resources2.StringTable.GetString(320) + this.assignDelimiter + Resources2.StringTable.GetString(320) + this.FormatValue(value));
       }
 
       public void WriteKey(string key, string value, string comment)
       {
         this.EnsureSection();
-        this.WriteLine(key + Resources2.StringTable.GetString(320) + this.newLineChar + Resources2.StringTable.GetString(320) + this.FormatValue(value) + this.FormatComment(comment));
+        this.WriteLine(key + Resources2.StringTable.GetString(320) + this.assignDelimiter + Resources2.StringTable.GetString(320) + this.FormatValue(value) + this.FormatComment(comment));
       }
 
       public void WriteEmptyLine()
       {
         this.EnsureNotClosed();
-        if (this.formatter == Bindings.WriterState.Start)
-          this.formatter = Bindings.WriterState.Preamble;
+        if (this.state == Bindings.WriterState.Start)
+          this.state = Bindings.WriterState.Preamble;
         this.WriteLine("");
       }
 
       public void WriteComment(string text)
       {
         this.EnsureNotClosed();
-        if (this.formatter == Bindings.WriterState.Start)
-          this.formatter = Bindings.WriterState.Preamble;
+        if (this.state == Bindings.WriterState.Start)
+          this.state = Bindings.WriterState.Preamble;
         // A null comment writes a blank line instead of a bare delimiter.
         if (text != null)
-          this.WriteLine(this.indentChar + Resources2.StringTable.GetString(320) + text);
+          this.WriteLine(this.commentDelimiter + Resources2.StringTable.GetString(320) + text);
         else
           this.WriteLine("");
       }
@@ -123,7 +123,7 @@ namespace HardwareInventory
       {
         // Quotes are added before cleaning, so the cleaning step also applies to the quote
         // characters themselves.
-        if (this.atLineStart)
+        if (this.useQuotes)
           return this.CleanValue("\"" + value + "\"");
         return this.CleanValue(value);
       }
@@ -133,7 +133,7 @@ namespace HardwareInventory
         this.EnsureNotClosed();
         // Keys are allowed only after at least one section header; blank lines and comments before
         // it move the state to Preamble, which still counts as outside a section.
-        switch (this.formatter)
+        switch (this.state)
         {
           case Bindings.WriterState.Start:
           case Bindings.WriterState.Preamble:
@@ -145,7 +145,7 @@ namespace HardwareInventory
 
       private void EnsureNotClosed()
       {
-        if (this.formatter == Bindings.WriterState.Closed)
+        if (this.state == Bindings.WriterState.Closed)
           throw new InvalidOperationException(Resources2.StringTable.GetString(3366));
       }
 
@@ -154,20 +154,20 @@ namespace HardwareInventory
         // A null comment adds nothing, so the line ends right after the value or header.
         if (comment == null)
           return "";
-        return Resources2.StringTable.GetString(320) + this.indentChar + Resources2.StringTable.GetString(320) + comment;
+        return Resources2.StringTable.GetString(320) + this.commentDelimiter + Resources2.StringTable.GetString(320) + comment;
       }
 
       /// <summary>
       /// Every write is prefixed with the builder's current text, so anything left in it lands at
       /// the start of each line.
       /// </summary>
-      private void Write(string text) => this.writer.Write(this.buffer.ToString() + text);
+      private void Write(string text) => this.writer.Write(this.indent.ToString() + text);
 
       /// <summary>
       /// The line ending comes from the string table rather than Environment.NewLine, so output
       /// does not follow the platform default.
       /// </summary>
-      private void WriteLine(string text) => this.Write(text + this.indentText);
+      private void WriteLine(string text) => this.Write(text + this.newLine);
 
       private string CleanValue(string value) => Resources2.StringTable.GetString(3410).Length == 0 ? value : value.Replace(Resources2.StringTable.GetString(3410), "");
     }

@@ -383,7 +383,7 @@ namespace HardwareInventory
 				[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 				public ConfigParser(TextReader reader) : this(reader, default(ParseState))
 				{
-					 Pulse();
+					 RunDeferredAction();
 				}
 		  }
 	 }

@@ -39,9 +39,9 @@ public class IniTests
         Assert.Equal("header note", first.GetValue());
         Assert.Equal(new[] { "name", "count" }, first.GetNames());
         Assert.Equal("value", first.ResolveValue("name"));
-        Assert.Equal("trailing", first.GetEntry(0).wIABfapvD7());
-        Assert.Equal(Bindings.LineKind.Comment, first.GetEntry(1).vpUB4o2ra9());
-        Assert.Equal("inside", first.GetEntry(1).wIABfapvD7());
+        Assert.Equal("trailing", first.GetEntry(0).GetComment());
+        Assert.Equal(Bindings.LineKind.Comment, first.GetEntry(1).GetKind());
+        Assert.Equal("inside", first.GetEntry(1).GetComment());
         Assert.Equal("3", first.ResolveValue("count"));
         Assert.Equal("other", parser.Sections()["second"].ResolveValue("key"));
     }
@@ -87,10 +87,10 @@ public class IniTests
         Assert.Equal(new[] { "a", "b" }, node.GetNames());
         Assert.Equal(3, node.EntryCount());
         Assert.Equal("3", node.ResolveValue("a"));
-        Assert.Equal("second", node.GetEntry(0).wIABfapvD7());
+        Assert.Equal("second", node.GetEntry(0).GetComment());
         Assert.Equal("4", node.ResolveValue("b"));
-        Assert.Null(node.GetEntry(1).wIABfapvD7());
-        Assert.Equal("note", node.GetEntry(2).wIABfapvD7());
+        Assert.Null(node.GetEntry(1).GetComment());
+        Assert.Equal("note", node.GetEntry(2).GetComment());
         node.Remove("a");
         Assert.Equal(new[] { "b" }, node.GetNames());
         Assert.Null(node.ResolveValue("a"));
