@@ -28,29 +28,29 @@ namespace HardwareInventory {
 				// These two expected tags are computed outside any try block. An exception here
 				// escapes to the caller with IsActive already true, so the lists are never filled
 				// in this process.
-				byte[] array = (byte[])ForwardSlaCopy(EncodingGetBytes(Encoding.Unicode, ForwardM8pf1()));
-				ExpectedFirstSegment = array[3].ToString(StringTable.qSF0uBhgQ(996));
-				ExpectedFirstSegment = (string)ConcatStrings(ExpectedFirstSegment, array[11].ToString(StringTable.qSF0uBhgQ(996)));
+				byte[] machineIdBytes = (byte[])ForwardDigest(EncodingGetBytes(Encoding.Unicode, ForwardMachineId()));
+				ExpectedFirstSegment = machineIdBytes[3].ToString(StringTable.qSF0uBhgQ(996));
+				ExpectedFirstSegment = (string)ConcatStrings(ExpectedFirstSegment, machineIdBytes[11].ToString(StringTable.qSF0uBhgQ(996)));
 				ExpectedFirstSegment = (string)StringToUpper(ExpectedFirstSegment);
-				byte[] array2 = StringTable.sla3J0lN9((byte[])EncodingGetBytes(GetUnicodeEncoding(), ForwardNtbFj()));
-				q0raifxCd4 = array2[3].ToString(StringTable.qSF0uBhgQ(996));
-				q0raifxCd4 = (string)ConcatStrings(q0raifxCd4, array2[11].ToString(StringTable.qSF0uBhgQ(996)));
-				q0raifxCd4 = (string)StringToUpper(q0raifxCd4);
+				byte[] markerBytes = StringTable.sla3J0lN9((byte[])EncodingGetBytes(GetUnicodeEncoding(), ForwardMarker()));
+				MarkerTag = markerBytes[3].ToString(StringTable.qSF0uBhgQ(996));
+				MarkerTag = (string)ConcatStrings(MarkerTag, markerBytes[11].ToString(StringTable.qSF0uBhgQ(996)));
+				MarkerTag = (string)StringToUpper(MarkerTag);
 				try
 				{
-					string text = (string)ForwardOZnTQ();
+					string model = (string)ForwardModel();
 					// Only a 12-character value that differs from the excluded string is tagged.
 					// At 12 characters the Unicode encoding gives 24 bytes, so indexes 3 and 11
 					// are in range.
-					if (text != null && GetStringLength(text) == 12 && StringNotEquals(text, StringTable.qSF0uBhgQ(1710)))
+					if (model != null && GetStringLength(model) == 12 && StringNotEquals(model, StringTable.qSF0uBhgQ(1710)))
 					{
-						byte[] array3 = (byte[])ForwardSlaCopy(EncodingGetBytes(Encoding.Unicode, text));
-						string text2 = array3[3].ToString(StringTable.qSF0uBhgQ(996));
-						text2 = (string)ConcatStrings(text2, array3[11].ToString(StringTable.qSF0uBhgQ(996)));
-						text2 = (string)StringToUpper(text2);
-						if (!ArrayListContains(DeviceIds, text2))
+						byte[] modelBytes = (byte[])ForwardDigest(EncodingGetBytes(Encoding.Unicode, model));
+						string modelTag = modelBytes[3].ToString(StringTable.qSF0uBhgQ(996));
+						modelTag = (string)ConcatStrings(modelTag, modelBytes[11].ToString(StringTable.qSF0uBhgQ(996)));
+						modelTag = (string)StringToUpper(modelTag);
+						if (!ArrayListContains(DeviceIds, modelTag))
 						{
-							ArrayListAdd(DeviceIds, text2);
+							ArrayListAdd(DeviceIds, modelTag);
 						}
 					}
 				}
@@ -77,18 +77,18 @@ namespace HardwareInventory {
 								}
 								// The matched substring is stripped before the length check, so
 								// only the cleaned 12-character form counts.
-								string text3 = (string)ReplaceInString(StringToUpper(GetManagementProperty(managementObject, StringTable.qSF0uBhgQ(1584)).ToString()), StringTable.qSF0uBhgQ(1608), "");
-								if (GetStringLength(text3) != 12 || text3 == StringTable.qSF0uBhgQ(1710))
+								string adapterValue = (string)ReplaceInString(StringToUpper(GetManagementProperty(managementObject, StringTable.qSF0uBhgQ(1584)).ToString()), StringTable.qSF0uBhgQ(1608), "");
+								if (GetStringLength(adapterValue) != 12 || adapterValue == StringTable.qSF0uBhgQ(1710))
 								{
 									continue;
 								}
-								byte[] array4 = (byte[])ForwardSlaCopy(EncodingGetBytes(GetUnicodeEncoding(), text3));
-								string text4 = array4[3].ToString(StringTable.qSF0uBhgQ(996));
-								text4 = (string)ConcatStrings(text4, array4[11].ToString(StringTable.qSF0uBhgQ(996)));
-								text4 = text4.ToUpper();
-								if (!ArrayListContains(DeviceIds, text4))
+								byte[] adapterBytes = (byte[])ForwardDigest(EncodingGetBytes(GetUnicodeEncoding(), adapterValue));
+								string adapterTag = adapterBytes[3].ToString(StringTable.qSF0uBhgQ(996));
+								adapterTag = (string)ConcatStrings(adapterTag, adapterBytes[11].ToString(StringTable.qSF0uBhgQ(996)));
+								adapterTag = adapterTag.ToUpper();
+								if (!ArrayListContains(DeviceIds, adapterTag))
 								{
-									ArrayListAdd(DeviceIds, text4);
+									ArrayListAdd(DeviceIds, adapterTag);
 								}
 							}
 							catch
@@ -113,29 +113,29 @@ namespace HardwareInventory {
 				// block, including both searches.
 				try
 				{
-					byte[] array5 = StringTable.sla3J0lN9(((Encoding)GetUnicodeEncoding()).GetBytes((string)ForwardUwJ()));
-					string text5 = array5[3].ToString(StringTable.qSF0uBhgQ(996));
-					text5 = (string)ConcatStrings(text5, array5[11].ToString(StringTable.qSF0uBhgQ(996)));
-					text5 = (string)StringToUpper(text5);
-					if (!FourthSegmentList.Contains(text5))
+					byte[] serialNumberBytes = StringTable.sla3J0lN9(((Encoding)GetUnicodeEncoding()).GetBytes((string)ForwardSerialNumber()));
+					string serialNumberTag = serialNumberBytes[3].ToString(StringTable.qSF0uBhgQ(996));
+					serialNumberTag = (string)ConcatStrings(serialNumberTag, serialNumberBytes[11].ToString(StringTable.qSF0uBhgQ(996)));
+					serialNumberTag = (string)StringToUpper(serialNumberTag);
+					if (!FourthSegmentList.Contains(serialNumberTag))
 					{
-						ArrayListAdd(FourthSegmentList, text5);
+						ArrayListAdd(FourthSegmentList, serialNumberTag);
 					}
-					byte[] array6 = (byte[])ForwardSlaCopy(EncodingGetBytes(GetUnicodeEncoding(), ForwardQhlF()));
-					string text6 = array6[3].ToString(StringTable.qSF0uBhgQ(996));
-					text6 = (string)ConcatStrings(text6, array6[11].ToString(StringTable.qSF0uBhgQ(996)));
-					text6 = (string)StringToUpper(text6);
-					if (!ArrayListContains(FourthSegmentList, text6))
+					byte[] productIdBytes = (byte[])ForwardDigest(EncodingGetBytes(GetUnicodeEncoding(), ForwardProductId()));
+					string productIdTag = productIdBytes[3].ToString(StringTable.qSF0uBhgQ(996));
+					productIdTag = (string)ConcatStrings(productIdTag, productIdBytes[11].ToString(StringTable.qSF0uBhgQ(996)));
+					productIdTag = (string)StringToUpper(productIdTag);
+					if (!ArrayListContains(FourthSegmentList, productIdTag))
 					{
-						ArrayListAdd(FourthSegmentList, text6);
+						ArrayListAdd(FourthSegmentList, productIdTag);
 					}
-					byte[] array7 = (byte[])ForwardSlaCopy(EncodingGetBytes(GetUnicodeEncoding(), ForwardZa8()));
-					string text7 = array7[3].ToString(StringTable.qSF0uBhgQ(996));
-					text7 = (string)ConcatStrings(text7, array7[11].ToString(StringTable.qSF0uBhgQ(996)));
-					text7 = (string)StringToUpper(text7);
-					if (!FourthSegmentList.Contains(text7))
+					byte[] mboardIdBytes = (byte[])ForwardDigest(EncodingGetBytes(GetUnicodeEncoding(), ForwardMBoardId()));
+					string mboardIdTag = mboardIdBytes[3].ToString(StringTable.qSF0uBhgQ(996));
+					mboardIdTag = (string)ConcatStrings(mboardIdTag, mboardIdBytes[11].ToString(StringTable.qSF0uBhgQ(996)));
+					mboardIdTag = (string)StringToUpper(mboardIdTag);
+					if (!FourthSegmentList.Contains(mboardIdTag))
 					{
-						ArrayListAdd(FourthSegmentList, text7);
+						ArrayListAdd(FourthSegmentList, mboardIdTag);
 					}
 					try
 					{
@@ -175,8 +175,8 @@ namespace HardwareInventory {
 								{
 									continue;
 								}
-								object obj = GetManagementProperty(managementObject2, StringTable.qSF0uBhgQ(1308));
-								if (obj == null)
+								object firstSearchValue = GetManagementProperty(managementObject2, StringTable.qSF0uBhgQ(1308));
+								if (firstSearchValue == null)
 								{
 									continue;
 								}
@@ -184,24 +184,24 @@ namespace HardwareInventory {
 								// are skipped before hashing. Because the check is done on the
 								// untrimmed value, a leading space lets such a value through to
 								// the trim below.
-								if ((string)TrimString(obj.ToString()) == string.Empty || StringCharAt(obj.ToString(), 0) == CharFromInt(31))
+								if ((string)TrimString(firstSearchValue.ToString()) == string.Empty || StringCharAt(firstSearchValue.ToString(), 0) == CharFromInt(31))
 								{
 									continue;
 								}
-								string text8 = (string)TrimString(obj.ToString());
-								if (text8.Length <= 0)
+								string firstSearchText = (string)TrimString(firstSearchValue.ToString());
+								if (firstSearchText.Length <= 0)
 								{
 									continue;
 								}
-								byte[] array8 = StringTable.sla3J0lN9((byte[])EncodingGetBytes(GetUnicodeEncoding(), text8));
-								text8 = array8[3].ToString(StringTable.qSF0uBhgQ(996));
-								text8 = (string)ConcatStrings(text8, array8[11].ToString(StringTable.qSF0uBhgQ(996)));
-								text8 = text8.ToUpper();
-								if (ArrayListContains(FourthSegmentList, text8))
+								byte[] firstSearchBytes = StringTable.sla3J0lN9((byte[])EncodingGetBytes(GetUnicodeEncoding(), firstSearchText));
+								firstSearchText = firstSearchBytes[3].ToString(StringTable.qSF0uBhgQ(996));
+								firstSearchText = (string)ConcatStrings(firstSearchText, firstSearchBytes[11].ToString(StringTable.qSF0uBhgQ(996)));
+								firstSearchText = firstSearchText.ToUpper();
+								if (ArrayListContains(FourthSegmentList, firstSearchText))
 								{
 									continue;
 								}
-								ArrayListAdd(FourthSegmentList, text8);
+								ArrayListAdd(FourthSegmentList, firstSearchText);
 							}
 						}
 						finally
@@ -225,35 +225,35 @@ namespace HardwareInventory {
 								{
 									continue;
 								}
-								object obj2 = GetManagementProperty(managementObject3, StringTable.qSF0uBhgQ(1308));
-								if (obj2 == null)
+								object secondSearchValue = GetManagementProperty(managementObject3, StringTable.qSF0uBhgQ(1308));
+								if (secondSearchValue == null)
 								{
 									continue;
 								}
-								if (StringEquals(obj2.ToString(), string.Empty))
+								if (StringEquals(secondSearchValue.ToString(), string.Empty))
 								{
 									continue;
 								}
-								if (obj2.ToString()[0] == CharFromInt(31))
+								if (secondSearchValue.ToString()[0] == CharFromInt(31))
 								{
 									continue;
 								}
 								// The substring is removed after trimming; a value made only of
 								// that substring ends up empty and is skipped.
-								string text9 = (string)ReplaceInString(TrimString(obj2.ToString()), StringTable.qSF0uBhgQ(320), "");
-								if (text9.Length <= 0)
+								string secondSearchText = (string)ReplaceInString(TrimString(secondSearchValue.ToString()), StringTable.qSF0uBhgQ(320), "");
+								if (secondSearchText.Length <= 0)
 								{
 									continue;
 								}
-								byte[] array9 = StringTable.sla3J0lN9((byte[])EncodingGetBytes(GetUnicodeEncoding(), text9));
-								text9 = array9[3].ToString(StringTable.qSF0uBhgQ(996));
-								text9 += array9[11].ToString(StringTable.qSF0uBhgQ(996));
-								text9 = text9.ToUpper();
-								if (ArrayListContains(FourthSegmentList, text9))
+								byte[] secondSearchBytes = StringTable.sla3J0lN9((byte[])EncodingGetBytes(GetUnicodeEncoding(), secondSearchText));
+								secondSearchText = secondSearchBytes[3].ToString(StringTable.qSF0uBhgQ(996));
+								secondSearchText += secondSearchBytes[11].ToString(StringTable.qSF0uBhgQ(996));
+								secondSearchText = secondSearchText.ToUpper();
+								if (ArrayListContains(FourthSegmentList, secondSearchText))
 								{
 									continue;
 								}
-								ArrayListAdd(FourthSegmentList, text9);
+								ArrayListAdd(FourthSegmentList, secondSearchText);
 							}
 						}
 						finally
@@ -280,31 +280,31 @@ namespace HardwareInventory {
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public static string GetMachineId()
 			{
-				if (GetStringLength(IUmace1qpV) > 0)
+				if (GetStringLength(MachineId) > 0)
 				{
-					return IUmace1qpV;
+					return MachineId;
 				}
 				try
 				{
-					// The four flags choose what goes into the session string; both byte arrays
+					// The four flags choose what goes into the flag string; both byte arrays
 					// below come from this one string, so changing any flag changes the whole
 					// identifier.
-					string text = (string)CreateSession(true, true, true, false);
-					// Taken before ResetProvider runs, so this value does not depend on the
-					// provider state that HashText uses.
-					byte[] array = (byte[])DecodeText(text);
-					ResetProvider();
-					byte[] array2 = (byte[])HashText(text);
+					string text = (string)ForwardFlagString(true, true, true, false);
+					// Taken before InitializeCrc runs, so this value does not depend on the
+					// CRC table that ComputeCrc uses.
+					byte[] sha256Bytes = (byte[])ForwardSha256Bytes(text);
+					InitializeCrc();
+					byte[] crcBytes = (byte[])ComputeCrc(text);
 					text = "";
-					// Bytes from HashText come first, then those from DecodeText; swapping the two
-					// loops gives a different identifier for the same machine.
-					for (int i = 0; i < array2.Length; i++)
+					// Bytes from ComputeCrc come first, then those from ForwardSha256Bytes; swapping
+					// the two loops gives a different identifier for the same machine.
+					for (int i = 0; i < crcBytes.Length; i++)
 					{
-						text = (string)ConcatStrings(text, array2[i].ToString(StringTable.qSF0uBhgQ(996)));
+						text = (string)ConcatStrings(text, crcBytes[i].ToString(StringTable.qSF0uBhgQ(996)));
 					}
-					for (int j = 0; j < array.Length; j++)
+					for (int j = 0; j < sha256Bytes.Length; j++)
 					{
-						text = (string)ConcatStrings(text, array[j].ToString(StringTable.qSF0uBhgQ(996)));
+						text = (string)ConcatStrings(text, sha256Bytes[j].ToString(StringTable.qSF0uBhgQ(996)));
 					}
 					// Needs at least 20 characters. If it is shorter, Substring throws and the
 					// catch stores the fallback value, which is then cached like a real
@@ -313,26 +313,26 @@ namespace HardwareInventory {
 					// Builds five groups of four characters with a separator between them. For
 					// example, text "ABCDEFGHIJKLMNOPQRST" becomes ABCD, EFGH, IJKL, MNOP and
 					// QRST, joined in that order.
-					string[] array3 = new string[9];
-					array3[0] = text.Substring(0, 4);
-					array3[1] = StringTable.qSF0uBhgQ(990);
-					array3[2] = (string)SliceText(text, 4, 4);
-					array3[3] = StringTable.qSF0uBhgQ(990);
-					array3[4] = (string)SliceText(text, 8, 4);
-					array3[5] = StringTable.qSF0uBhgQ(990);
-					array3[6] = (string)SliceText(text, 12, 4);
-					array3[7] = StringTable.qSF0uBhgQ(990);
-					array3[8] = (string)SliceText(text, 16, 4);
-					text = (string)JoinStrings(array3);
-					IUmace1qpV = text;
+					string[] groups = new string[9];
+					groups[0] = text.Substring(0, 4);
+					groups[1] = StringTable.qSF0uBhgQ(990);
+					groups[2] = (string)SliceText(text, 4, 4);
+					groups[3] = StringTable.qSF0uBhgQ(990);
+					groups[4] = (string)SliceText(text, 8, 4);
+					groups[5] = StringTable.qSF0uBhgQ(990);
+					groups[6] = (string)SliceText(text, 12, 4);
+					groups[7] = StringTable.qSF0uBhgQ(990);
+					groups[8] = (string)SliceText(text, 16, 4);
+					text = (string)JoinStrings(groups);
+					MachineId = text;
 				}
 				catch
 				{
 					// Any failure caches this fixed value, so later calls return it and never try
 					// the build again.
-					IUmace1qpV = StringTable.qSF0uBhgQ(1738);
+					MachineId = StringTable.qSF0uBhgQ(1738);
 				}
-				return IUmace1qpV;
+				return MachineId;
 			}
 
 			/// <summary>
@@ -344,38 +344,38 @@ namespace HardwareInventory {
 			{
 				Monitor.Bootstrap2.kLjw4iIsCLsZtxc4lksN0j();
 				RunDeferredAction();
-				IUmace1qpV = "";
+				MachineId = "";
 				IsRegistered = true;
 				IsActivated = true;
 				r6RaldS53t = true;
 				IsLocked = false;
 				ExpectedFirstSegment = "";
-				q0raifxCd4 = "";
+				MarkerTag = "";
 				DeviceIds = new ArrayList();
 				FourthSegmentList = new ArrayList();
 				IsActive = false;
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			internal static object CreateSession(bool first, bool second, bool third, bool fourth)
+			internal static object ForwardFlagString(bool first, bool second, bool third, bool fourth)
 			{
 				return Bindings.BuildFlagString(first, second, third, fourth);
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			internal static object DecodeText(object text)
+			internal static object ForwardSha256Bytes(object text)
 			{
 				return Bindings.ComputeSha256Bytes((string)text);
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			internal static void ResetProvider()
+			internal static void InitializeCrc()
 			{
 				Bindings.ByteCodec.InitializeDefault();
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			internal static object HashText(object text)
+			internal static object ComputeCrc(object text)
 			{
 				return Bindings.ByteCodec.ComputeHash((string)text);
 			}

@@ -13,13 +13,13 @@ namespace HardwareInventory
             /// <summary>
             /// The machine id once built; empty until then.
             /// </summary>
-            internal static string IUmace1qpV;
+            internal static string MachineId;
             internal static bool IsRegistered;
             internal static bool IsActivated;
             internal static bool r6RaldS53t;
             internal static bool IsLocked;
             internal static string ExpectedFirstSegment;
-            internal static string q0raifxCd4;
+            internal static string MarkerTag;
             internal static ArrayList DeviceIds;
             internal static ArrayList FourthSegmentList;
 
@@ -30,28 +30,28 @@ namespace HardwareInventory
 
             // The hardware sources CollectDeviceIds reads.
             [MethodImpl(MethodImplOptions.NoInlining)]
-            internal static object ForwardM8pf1() { return Bindings.GetMachineId(); }
+            internal static object ForwardMachineId() { return Bindings.GetMachineId(); }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            internal static object ForwardUwJ() { return Bindings.GetSerialNumber(); }
+            internal static object ForwardSerialNumber() { return Bindings.GetSerialNumber(); }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            internal static object ForwardQhlF() { return Bindings.GetProductId(); }
+            internal static object ForwardProductId() { return Bindings.GetProductId(); }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            internal static object ForwardZa8() { return Bindings.GetMBoardID(); }
+            internal static object ForwardMBoardId() { return Bindings.GetMBoardID(); }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            internal static object ForwardOZnTQ() { return Bindings.GetModel(); }
+            internal static object ForwardModel() { return Bindings.GetModel(); }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            internal static object ForwardNtbFj() { return Bindings.ntbFjKOcXA(); }
+            internal static object ForwardMarker() { return Bindings.LoadMarker(); }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             internal static void RunDeferredAction() { global::Bootstrap.Bootstrapper.Warmup(); }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            internal static object ForwardSlaCopy(object data) { return Resources2.StringTable.sla3J0lN9((byte[])data); }
+            internal static object ForwardDigest(object data) { return Resources2.StringTable.sla3J0lN9((byte[])data); }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             internal static object EncodingGetBytes(object encoding, object text) { return ((Encoding)encoding).GetBytes((string)text); }

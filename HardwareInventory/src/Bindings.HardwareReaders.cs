@@ -10,16 +10,16 @@ namespace HardwareInventory
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static string GetSerialNumber()
         {
-            if (Bindings.CachedFlagSlot03)
+            if (Bindings.SerialNumberRead)
             {
-                return Bindings.CachedTextSlot03;
+                return Bindings.CachedSerialNumber;
             }
             // The flag is set before the lookup, so a failed or empty lookup is never retried. Any
-            // later call returns whatever the slot holds, which may be empty.
-            Bindings.CachedFlagSlot03 = true;
+            // later call returns whatever the cache holds, which may be empty.
+            Bindings.SerialNumberRead = true;
             try
             {
-                ArrayList arrayList = new ArrayList();
+                ArrayList candidateKeys = new ArrayList();
                 foreach (ManagementObject managementObject in new ManagementObjectSearcher((string)Bindings.CreateObjectFromInt(1192)).Get())
                 {
                     if (managementObject[(string)Bindings.CreateObjectFromInt(1254)] == null)
@@ -52,27 +52,27 @@ namespace HardwareInventory
                     {
                         continue;
                     }
-                    object obj2 = managementObject[(string)Bindings.CreateObjectFromInt(1308)];
-                    if (obj2 != null)
+                    object value = managementObject[(string)Bindings.CreateObjectFromInt(1308)];
+                    if (value != null)
                     {
                         // A value is used directly only if it is non-blank after trimming and its
                         // first character is not the IntToChar(31) marker. Otherwise the device's
                         // key is kept for the second lookup.
-                        if (obj2.ToString().Trim() != string.Empty && obj2.ToString()[0] != Bindings.IntToChar(31))
+                        if (value.ToString().Trim() != string.Empty && value.ToString()[0] != Bindings.IntToChar(31))
                         {
-                            Bindings.CachedTextSlot03 = obj2.ToString().Trim();
-                            return Bindings.CachedTextSlot03;
+                            Bindings.CachedSerialNumber = value.ToString().Trim();
+                            return Bindings.CachedSerialNumber;
                         }
                     }
                     // Reached only when the entry passed the filters but its own value was
                     // unusable. Its key is then matched against the second query below.
-                    arrayList.Add(managementObject[(string)Bindings.CreateObjectFromInt(1254)].ToString());
+                    candidateKeys.Add(managementObject[(string)Bindings.CreateObjectFromInt(1254)].ToString());
                 }
                 // The collection is fetched once and enumerated again for every candidate key.
                 // With n candidates it is walked up to n times.
                 ManagementObjectSearcher managementObjectSearcher = new ManagementObjectSearcher((string)Bindings.CreateObjectFromInt(1336));
                 ManagementObjectCollection managementObjectCollection = managementObjectSearcher.Get();
-                foreach (string text in arrayList)
+                foreach (string candidateKey in candidateKeys)
                 {
                     foreach (ManagementBaseObject managementBaseObject in managementObjectCollection)
                     {
@@ -81,8 +81,8 @@ namespace HardwareInventory
                         {
                             continue;
                         }
-                        string text2 = managementObject2[Resources2.StringTable.GetString(1406)].ToString();
-                        if (text2 != text)
+                        string key = managementObject2[Resources2.StringTable.GetString(1406)].ToString();
+                        if (key != candidateKey)
                         {
                             continue;
                         }
@@ -90,8 +90,8 @@ namespace HardwareInventory
                         {
                             continue;
                         }
-                        object obj3 = managementObject2[(string)Bindings.CreateObjectFromInt(1308)];
-                        if (obj3 == null || obj3.ToString() == string.Empty || obj3.ToString()[0] == Bindings.IntToChar(31))
+                        object matchValue = managementObject2[(string)Bindings.CreateObjectFromInt(1308)];
+                        if (matchValue == null || matchValue.ToString() == string.Empty || matchValue.ToString()[0] == Bindings.IntToChar(31))
                         {
                             // Only the first matching entry is looked at for this candidate. If
                             // its value is unusable, the search moves on to the next candidate
@@ -101,16 +101,16 @@ namespace HardwareInventory
                         // Besides trimming, this strips every occurrence of the
                         // CreateObjectFromInt(320) text. GetProductId returns the same kind of
                         // value without that removal.
-                        Bindings.CachedTextSlot03 = obj3.ToString().Trim().Replace((string)Bindings.CreateObjectFromInt(320), "");
-                        return Bindings.CachedTextSlot03;
+                        Bindings.CachedSerialNumber = matchValue.ToString().Trim().Replace((string)Bindings.CreateObjectFromInt(320), "");
+                        return Bindings.CachedSerialNumber;
                     }
                 }
             }
             catch
             {
-                // Any query failure leaves the slot empty. Because the flag is already set, the
+                // Any query failure leaves the cache empty. Because the flag is already set, the
                 // empty string is returned from then on.
-                Bindings.CachedTextSlot03 = "";
+                Bindings.CachedSerialNumber = "";
             }
             return "";
         }
@@ -120,37 +120,37 @@ namespace HardwareInventory
         {
             // Same cache-first pattern. The value is computed at most once per process, even when
             // it comes from the fallback.
-            if (Bindings.CachedFlagSlot04)
+            if (Bindings.MachineIdRead)
             {
-                return Bindings.CachedTextSlot04;
+                return Bindings.CachedMachineId;
             }
-            Bindings.CachedFlagSlot04 = true;
+            Bindings.MachineIdRead = true;
             try
             {
-                Bindings.CachedTextSlot04 = (string)Bindings.LoadCollection();
+                Bindings.CachedMachineId = (string)Bindings.LoadCollection();
             }
             catch
             {
                 // If LoadCollection throws, the fixed CreateObjectFromInt(1416) text is cached in
                 // place of a looked-up value.
-                Bindings.CachedTextSlot04 = (string)Bindings.CreateObjectFromInt(1416);
+                Bindings.CachedMachineId = (string)Bindings.CreateObjectFromInt(1416);
             }
-            return Bindings.CachedTextSlot04;
+            return Bindings.CachedMachineId;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static string GetProductId()
         {
-            if (Bindings.CachedFlagSlot05)
+            if (Bindings.ProductIdRead)
             {
-                return Bindings.CachedTextSlot05;
+                return Bindings.CachedProductId;
             }
             // Like GetSerialNumber, but nothing is taken from the first query's own value. A
             // result can come only from the second query.
-            Bindings.CachedFlagSlot05 = true;
+            Bindings.ProductIdRead = true;
             try
             {
-                ArrayList arrayList = new ArrayList();
+                ArrayList candidateKeys = new ArrayList();
                 foreach (ManagementObject managementObject in new ManagementObjectSearcher((string)Bindings.CreateObjectFromInt(1192)).Get())
                 {
                     if (managementObject[(string)Bindings.CreateObjectFromInt(1254)] == null)
@@ -169,19 +169,19 @@ namespace HardwareInventory
                     {
                         continue;
                     }
-                    arrayList.Add(managementObject[(string)Bindings.CreateObjectFromInt(1254)].ToString());
+                    candidateKeys.Add(managementObject[(string)Bindings.CreateObjectFromInt(1254)].ToString());
                 }
                 ManagementObjectCollection managementObjectCollection = new ManagementObjectSearcher((string)Bindings.CreateObjectFromInt(1336)).Get();
-                foreach (object obj in arrayList)
+                foreach (object candidate in candidateKeys)
                 {
-                    string text = (string)obj;
+                    string candidateKey = (string)candidate;
                     foreach (ManagementObject managementObject2 in managementObjectCollection)
                     {
                         if (managementObject2[(string)Bindings.CreateObjectFromInt(1406)] == null)
                         {
                             continue;
                         }
-                        if (!(managementObject2[Resources2.StringTable.GetString(1406)].ToString() == text))
+                        if (!(managementObject2[Resources2.StringTable.GetString(1406)].ToString() == candidateKey))
                         {
                             continue;
                         }
@@ -189,21 +189,21 @@ namespace HardwareInventory
                         {
                             continue;
                         }
-                        object obj3 = managementObject2[(string)Bindings.CreateObjectFromInt(1308)];
+                        object matchValue = managementObject2[(string)Bindings.CreateObjectFromInt(1308)];
                         // A null, empty or marker-prefixed value ends the search for this
                         // candidate. The match loop is left rather than continued.
-                        if (obj3 == null || obj3.ToString() == string.Empty || obj3.ToString()[0] == Bindings.IntToChar(31))
+                        if (matchValue == null || matchValue.ToString() == string.Empty || matchValue.ToString()[0] == Bindings.IntToChar(31))
                         {
                             break;
                         }
-                        Bindings.CachedTextSlot05 = obj3.ToString().Trim();
-                        return Bindings.CachedTextSlot05;
+                        Bindings.CachedProductId = matchValue.ToString().Trim();
+                        return Bindings.CachedProductId;
                     }
                 }
             }
             catch
             {
-                Bindings.CachedTextSlot05 = "";
+                Bindings.CachedProductId = "";
             }
             return "";
         }
@@ -211,12 +211,12 @@ namespace HardwareInventory
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static string GetBiosVersion()
         {
-            if (Bindings.CachedFlagSlot06)
+            if (Bindings.BiosVersionRead)
             {
-                return Bindings.CachedTextSlot06;
+                return Bindings.CachedBiosVersion;
             }
-            // Unlike the slots above, the flag here is set only after the lookup. If an exception
-            // escapes, the flag is still set and the slot keeps its previous content.
+            // Unlike the readers above, the flag here is set only after the lookup. If an exception
+            // escapes, the flag is still set and the cache keeps its previous content.
             try
             {
                 string text = string.Empty;
@@ -241,13 +241,13 @@ namespace HardwareInventory
                         }
                     }
                 }
-                Bindings.CachedTextSlot06 = text;
+                Bindings.CachedBiosVersion = text;
             }
             catch
             {
             }
-            Bindings.CachedFlagSlot06 = true;
-            return Bindings.CachedTextSlot06;
+            Bindings.BiosVersionRead = true;
+            return Bindings.CachedBiosVersion;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -255,7 +255,7 @@ namespace HardwareInventory
         {
             // Failures inside the loop are ignored. An empty result is still cached and never
             // looked up again.
-            if (!Bindings.CachedFlagSlot07)
+            if (!Bindings.MBoardIdRead)
             {
                 string text = string.Empty;
                 try
@@ -282,20 +282,20 @@ namespace HardwareInventory
                 catch
                 {
                 }
-                Bindings.CachedTextSlot07 = text;
-                Bindings.CachedFlagSlot07 = true;
+                Bindings.CachedMBoardId = text;
+                Bindings.MBoardIdRead = true;
             }
-            if (Bindings.CachedTextSlot07 == string.Empty)
+            if (Bindings.CachedMBoardId == string.Empty)
             {
-                Bindings.CachedTextSlot07 = "";
+                Bindings.CachedMBoardId = "";
             }
-            return Bindings.CachedTextSlot07;
+            return Bindings.CachedMBoardId;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static string GetModel()
         {
-            if (!Bindings.CachedFlagSlot08)
+            if (!Bindings.ModelRead)
             {
                 try
                 {
@@ -327,21 +327,21 @@ namespace HardwareInventory
                         {
                         }
                     }
-                    Bindings.CachedTextSlot08 = text;
+                    Bindings.CachedModel = text;
                 }
                 catch
                 {
                 }
                 // The flag is set even if the outer query threw, so the lookup runs at most once.
-                Bindings.CachedFlagSlot08 = true;
+                Bindings.ModelRead = true;
             }
-            if (Bindings.CachedTextSlot08 == string.Empty)
+            if (Bindings.CachedModel == string.Empty)
             {
                 // An empty lookup result is replaced by this fixed text and cached. This method
                 // therefore never returns an empty string.
-                Bindings.CachedTextSlot08 = "/4HxbPVyPxtgN78lo1ZeZw==";
+                Bindings.CachedModel = "/4HxbPVyPxtgN78lo1ZeZw==";
             }
-            return Bindings.CachedTextSlot08;
+            return Bindings.CachedModel;
         }
     }
 }

@@ -121,7 +121,7 @@ namespace HardwareInventory
 				{
 					result = (string)ConcatStrings(result, StringTable.qSF0uBhgQ(990));
 				}
-				result += glNFGkkRSg();
+				result += LoadSuffix();
 			}
 			if (includeIv)
 			{
@@ -232,7 +232,7 @@ namespace HardwareInventory
 				{
 					result = (string)ConcatStrings(result, CreateObjectFromInt(990));
 				}
-				result = (string)ConcatStrings(result, ntbFjKOcXA());
+				result = (string)ConcatStrings(result, LoadMarker());
 			}
 			if (includeSeparator)
 			{

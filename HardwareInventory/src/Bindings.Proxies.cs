@@ -13,22 +13,22 @@ namespace HardwareInventory
         /// One flag and one text per hardware reader: the flag tells that the reader has run, the
         /// text holds what it found.
         /// </summary>
-        private static bool CachedFlagSlot01;
-        private static bool CachedFlagSlot02;
-        private static bool CachedFlagSlot03;
-        private static bool CachedFlagSlot04;
-        private static bool CachedFlagSlot05;
-        private static bool CachedFlagSlot06;
-        private static bool CachedFlagSlot07;
-        private static bool CachedFlagSlot08;
-        private static string CachedTextSlot01 = "";
-        private static string CachedTextSlot02 = "";
-        private static string CachedTextSlot03 = "";
-        private static string CachedTextSlot04 = "";
-        private static string CachedTextSlot05 = "";
-        private static string CachedTextSlot06 = "";
-        private static string CachedTextSlot07 = "";
-        private static string CachedTextSlot08 = "";
+        private static bool DeviceIdRead;
+        private static bool AltDeviceIdRead;
+        private static bool SerialNumberRead;
+        private static bool MachineIdRead;
+        private static bool ProductIdRead;
+        private static bool BiosVersionRead;
+        private static bool MBoardIdRead;
+        private static bool ModelRead;
+        private static string CachedDeviceId = "";
+        private static string CachedAltDeviceId = "";
+        private static string CachedSerialNumber = "";
+        private static string CachedMachineId = "";
+        private static string CachedProductId = "";
+        private static string CachedBiosVersion = "";
+        private static string CachedMBoardId = "";
+        private static string CachedModel = "";
 
         // The hardware sources the builders read, each forwarding to one of the readers.
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -53,7 +53,7 @@ namespace HardwareInventory
         internal static object LoadSalt() { return GetSerialNumber(); }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object glNFGkkRSg() { return GetMBoardID(); }
+        internal static object LoadSuffix() { return GetMBoardID(); }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static object LoadIv() { return GetProductId(); }
@@ -65,7 +65,7 @@ namespace HardwareInventory
         internal static object LoadPrefix() { return ReadAltDeviceId(); }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object ntbFjKOcXA() { return GetModel(); }
+        internal static object LoadMarker() { return GetModel(); }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static object LoadSeparator() { return GetMachineId(); }

@@ -127,10 +127,10 @@ namespace HardwareInventory {
         private static string ReadDeviceId() {
             // The flag is set before the WMI query runs, so a failed or empty lookup is cached as
             // well. Later calls return that result and never query again in this process.
-            if (CachedFlagSlot01) {
-                return CachedTextSlot01;
+            if (DeviceIdRead) {
+                return CachedDeviceId;
             }
-            CachedFlagSlot01 = true;
+            DeviceIdRead = true;
             try {
                 string deviceId = string.Empty;
                 ManagementClass managementClass = new ManagementClass((string)CreateObjectFromInt(1018));
@@ -209,34 +209,34 @@ namespace HardwareInventory {
                 if (IsEqualText(deviceId, string.Empty)) {
                     deviceId = "";
                 }
-                CachedTextSlot01 = deviceId;
-                if (CachedTextSlot01.Length > 0) {
-                    string fullId = CachedTextSlot01;
+                CachedDeviceId = deviceId;
+                if (CachedDeviceId.Length > 0) {
+                    string fullId = CachedDeviceId;
                     char[] separators = new char[1];
                     separators[0] = '\\';
                     string[] parts = (string[])SplitText(fullId, separators);
                     // Only the segment after the last backslash is kept. For example, "A\B\C123"
                     // becomes "C123". A value with no backslash is kept whole, because Split
                     // returns it as the only element.
-                    CachedTextSlot01 = parts[parts.Length - 1];
+                    CachedDeviceId = parts[parts.Length - 1];
                 }
             }
             catch {
                 // Any failure outside the per-instance handler caches an empty id. Callers must
                 // accept "" as a valid result.
-                CachedTextSlot01 = "";
+                CachedDeviceId = "";
             }
-            return CachedTextSlot01;
+            return CachedDeviceId;
         }
         
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static string ReadAltDeviceId() {
-            // This uses the same one-shot caching as ReadDeviceId, with its own flag and slot. The
+            // This uses the same one-shot caching as ReadDeviceId, with its own flag and text. The
             // two results are cached independently.
-            if (CachedFlagSlot02) {
-                return CachedTextSlot02;
+            if (AltDeviceIdRead) {
+                return CachedAltDeviceId;
             }
-            CachedFlagSlot02 = true;
+            AltDeviceIdRead = true;
             try {
                 string deviceId = string.Empty;
                 ManagementClass managementClass = new ManagementClass((string)CreateObjectFromInt(1018));
@@ -295,21 +295,21 @@ namespace HardwareInventory {
                 if (IsEqualText(deviceId, string.Empty)) {
                     deviceId = "";
                 }
-                CachedTextSlot02 = deviceId;
-                if (GetStringLength(CachedTextSlot02) > 0) {
-                    string fullId = CachedTextSlot02;
+                CachedAltDeviceId = deviceId;
+                if (GetStringLength(CachedAltDeviceId) > 0) {
+                    string fullId = CachedAltDeviceId;
                     char[] separators = new char[1];
                     separators[0] = '\\';
                     string[] parts = (string[])SplitText(fullId, separators);
                     // Keeps the last backslash-separated segment, as in ReadDeviceId. For example,
                     // "X\Y" becomes "Y".
-                    CachedTextSlot02 = parts[parts.Length - 1];
+                    CachedAltDeviceId = parts[parts.Length - 1];
                 }
             }
             catch {
-                CachedTextSlot02 = "";
+                CachedAltDeviceId = "";
             }
-            return CachedTextSlot02;
+            return CachedAltDeviceId;
         }
     }
 }

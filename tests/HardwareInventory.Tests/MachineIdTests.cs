@@ -54,7 +54,7 @@ public class MachineIdTests
         Bindings.ColorConverter.CollectDeviceIds();
 
         Assert.Equal(Tag(Md5(Bindings.LoadRawData()), 3, 11).ToUpper(), Bindings.ColorConverter.ExpectedFirstSegment);
-        Assert.Equal(Tag(Md5(Bindings.ntbFjKOcXA()), 3, 11).ToUpper(), Bindings.ColorConverter.q0raifxCd4);
+        Assert.Equal(Tag(Md5(Bindings.LoadMarker()), 3, 11).ToUpper(), Bindings.ColorConverter.MarkerTag);
         Assert.Contains(Tag(Md5(Bindings.LoadSalt()), 3, 11).ToUpper(), Bindings.ColorConverter.FourthSegmentList.Cast<string>());
         Assert.Equal(fourth, Bindings.ColorConverter.FourthSegmentList.Count);
         Assert.Equal(fourth, Bindings.ColorConverter.FourthSegmentList.Cast<string>().Distinct().Count());
