@@ -15,13 +15,13 @@ namespace HardwareInventory
             /// Compares bytes.
             /// </summary>
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            private bool BytesEqual(byte[] exp, int offset, byte[] exp2, int offset2, int count)
+            private bool BytesEqual(byte[] left, int offset, byte[] right, int offset2, int count)
             {
                 // Stops at the first mismatch. Both ranges must lie inside their arrays, and a
                 // count of zero returns true.
                 for (int i = 0; i < count; i++)
                 {
-                    if (exp[i + offset] != exp2[i + offset2])
+                    if (left[i + offset] != right[i + offset2])
                     {
                         return false;
                     }
@@ -33,25 +33,25 @@ namespace HardwareInventory
             /// Pads a byte array to a specific length.
             /// </summary>
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            private byte[] PadLeft(byte[] exp, int length)
+            private byte[] PadLeft(byte[] bytes, int length)
             {
-                int srcLen = exp.Length;
+                int srcLen = bytes.Length;
                 // An input already long enough is returned as the same array, not a copy, and a
                 // longer one is never truncated.
                 if (srcLen >= length)
                 {
-                    return exp;
+                    return bytes;
                 }
-                byte[] tmp = new byte[length];
+                byte[] padded = new byte[length];
                 // This is the number of leading zero bytes. For example, 3 bytes padded to length
                 // 5 gives off = 2, so the data lands at indexes 2 to 4.
                 int off = length - srcLen;
                 for (int i = 0; i < off; i++)
                 {
-                    tmp[i] = 0;
+                    padded[i] = 0;
                 }
-                Array.Copy(exp, 0, tmp, off, srcLen);
-                return tmp;
+                Array.Copy(bytes, 0, padded, off, srcLen);
+                return padded;
             }
 
             /// <summary>
@@ -68,9 +68,8 @@ namespace HardwareInventory
                 }
                 string data = reader.ReadString();
                 // Element text must be valid Base64, or FromBase64String throws a FormatException.
-                byte[] array = Convert.FromBase64String(data);
-                BigNumber value = new BigNumber(array);
-                parameterValue = value;
+                byte[] bytes = Convert.FromBase64String(data);
+                parameterValue = new BigNumber(bytes);
                 return true;
             }
         }
@@ -300,11 +299,11 @@ namespace HardwareInventory
                 }
                 // MultiplyArrays reads dataLength words from each array, so each array must hold
                 // at least that many.
-                if (bi1.data.Length < (long)(ulong)bi1.dataLength)
+                if (bi1.data.Length < bi1.dataLength)
                 {
                     throw new IndexOutOfRangeException((string)LookupString(2204));
                 }
-                if (bi2.data.Length < (long)(ulong)bi2.dataLength)
+                if (bi2.data.Length < bi2.dataLength)
                 {
                     throw new IndexOutOfRangeException((string)LookupString(2240));
                 }

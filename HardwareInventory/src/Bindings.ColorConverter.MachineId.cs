@@ -208,7 +208,7 @@ namespace HardwareInventory {
 						{
 							if (enumerator2 != null)
 							{
-								((IDisposable)enumerator2).Dispose();
+								enumerator2.Dispose();
 							}
 						}
 						// This second search reuses the outer try, so a failure here leaves the
@@ -260,7 +260,7 @@ namespace HardwareInventory {
 						{
 							if (enumerator3 != null)
 							{
-								((IDisposable)enumerator3).Dispose();
+								enumerator3.Dispose();
 							}
 						}
 					}

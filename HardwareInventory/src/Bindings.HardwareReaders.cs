@@ -70,8 +70,7 @@ namespace HardwareInventory
                 }
                 // The collection is fetched once and enumerated again for every candidate key.
                 // With n candidates it is walked up to n times.
-                ManagementObjectSearcher managementObjectSearcher = new ManagementObjectSearcher((string)Bindings.CreateObjectFromInt(1336));
-                ManagementObjectCollection managementObjectCollection = managementObjectSearcher.Get();
+                ManagementObjectCollection managementObjectCollection = new ManagementObjectSearcher((string)Bindings.CreateObjectFromInt(1336)).Get();
                 foreach (string candidateKey in candidateKeys)
                 {
                     foreach (ManagementBaseObject managementBaseObject in managementObjectCollection)

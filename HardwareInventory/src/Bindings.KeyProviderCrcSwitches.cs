@@ -224,7 +224,7 @@ namespace HardwareInventory
 				{
 					 // Only the low 32 bits are kept, and the high half is dropped silently. For
 					 // example, 0x1_EDB88320 selects the same polynomial as 0xEDB88320.
-					 uint lower = (uint)(value & unchecked((long)4294967295uL));
+					 uint lower = (uint)(value & uint.MaxValue);
 					 ByteCodec.Initialize(lower);
 				}
 
@@ -247,7 +247,7 @@ namespace HardwareInventory
 					 // Starting at all ones and inverting at the end gives standard CRC-32. For
 					 // example, the ASCII bytes of "123456789" give 0xCBF43926. An empty array
 					 // returns 0, since the start value inverted is zero.
-					 uint crc = 4294967295u;
+					 uint crc = uint.MaxValue;
 					 for (uint index = 0u; index < length; index++)
 					 {
 						  // Reflected table step: the low byte of the running value, XORed with
@@ -259,7 +259,7 @@ namespace HardwareInventory
 					 // BitConverter writes in machine byte order, so on little-endian Windows the
 					 // value 0xCBF43926 comes out as bytes 26 39 F4 CB. Anything comparing stored
 					 // checksums depends on that order.
-					 return System.BitConverter.GetBytes(crc ^ 4294967295u);
+					 return System.BitConverter.GetBytes(crc ^ uint.MaxValue);
 				}
 
 				[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -287,7 +287,7 @@ namespace HardwareInventory {
                 }
                 finally {
                     if (enumerator != null) {
-                        ((IDisposable)enumerator).Dispose();
+                        enumerator.Dispose();
                     }
                     DisposeObject(instances);
                     DisposeObject(managementClass);

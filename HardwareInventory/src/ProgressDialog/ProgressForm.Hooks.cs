@@ -5,7 +5,7 @@ namespace ProgressDialog
 		/// <summary>
 		/// A runtime hook, as RunApplication is.
 		/// </summary>
-		internal static void e1wimjP8QbGSod6SKf3(object form)
+		internal static void RunFormHook(object form)
 		{
 			global::Bootstrap.Bootstrapper.Warmup();
 		}

@@ -22,7 +22,7 @@ namespace ProgressDialog
 		public ProgressForm()
 		{
 			RunApplication();
-			e1wimjP8QbGSod6SKf3(this);
+			RunFormHook(this);
 			// Both calls above must finish before the designer code runs, because
 			// InitializeComponent reads every control name, the icon key and the title through
 			// GetResourceString.
@@ -81,12 +81,9 @@ namespace ProgressDialog
 		{
 			global::Monitor.Bootstrap2.kLjw4iIsCLsZtxc4lksN0j();
 		}
-		/// <summary>
-		/// Casts the looked-up value to string, so a non-string entry throws InvalidCastException.
-		/// </summary>
 		internal static string GetResourceString(int id)
 		{
-			return (string)global::Resources2.StringTable.qSF0uBhgQ(id);
+			return global::Resources2.StringTable.qSF0uBhgQ(id);
 		}
 		internal static void DisposeContainer(object o)
 		{

@@ -20,12 +20,12 @@ public static class ServiceCollectionOtlpExtension
         services.AddOpenTelemetry()
             .WithMetrics(builder =>
             {
-                builder.AddOtlpExporter((opts, options) =>
+                builder.AddOtlpExporter((exporterOptions, readerOptions) =>
                     {
-                        opts.Protocol = OtlpExportProtocol.HttpProtobuf;
+                        exporterOptions.Protocol = OtlpExportProtocol.HttpProtobuf;
                         // The url must be absolute; new Uri throws on a relative or malformed
                         // value while the meter provider is being built.
-                        opts.Endpoint = new Uri(url);
+                        exporterOptions.Endpoint = new Uri(url);
                     })
                     .AddDiagnosticsHardwareInfoMetrics()
                     .AddDiagnosticsSoftwareMetrics();
