@@ -28,11 +28,11 @@ namespace HardwareInventory {
 				// These two expected tags are computed outside any try block. An exception here
 				// escapes to the caller with IsActive already true, so the lists are never filled
 				// in this process.
-				byte[] machineIdBytes = (byte[])ForwardDigest(EncodingGetBytes(Encoding.Unicode, ForwardMachineId()));
+				byte[] machineIdBytes = (byte[])ForwardDigest(GetEncodedBytes(Encoding.Unicode, ForwardMachineId()));
 				ExpectedFirstSegment = machineIdBytes[3].ToString(StringTable.qSF0uBhgQ(996));
 				ExpectedFirstSegment = (string)ConcatStrings(ExpectedFirstSegment, machineIdBytes[11].ToString(StringTable.qSF0uBhgQ(996)));
 				ExpectedFirstSegment = (string)StringToUpper(ExpectedFirstSegment);
-				byte[] markerBytes = StringTable.sla3J0lN9((byte[])EncodingGetBytes(GetUnicodeEncoding(), ForwardMarker()));
+				byte[] markerBytes = StringTable.sla3J0lN9((byte[])GetEncodedBytes(GetUnicodeEncoding(), ForwardMarker()));
 				MarkerTag = markerBytes[3].ToString(StringTable.qSF0uBhgQ(996));
 				MarkerTag = (string)ConcatStrings(MarkerTag, markerBytes[11].ToString(StringTable.qSF0uBhgQ(996)));
 				MarkerTag = (string)StringToUpper(MarkerTag);
@@ -44,7 +44,7 @@ namespace HardwareInventory {
 					// are in range.
 					if (model != null && GetStringLength(model) == 12 && StringNotEquals(model, StringTable.qSF0uBhgQ(1710)))
 					{
-						byte[] modelBytes = (byte[])ForwardDigest(EncodingGetBytes(Encoding.Unicode, model));
+						byte[] modelBytes = (byte[])ForwardDigest(GetEncodedBytes(Encoding.Unicode, model));
 						string modelTag = modelBytes[3].ToString(StringTable.qSF0uBhgQ(996));
 						modelTag = (string)ConcatStrings(modelTag, modelBytes[11].ToString(StringTable.qSF0uBhgQ(996)));
 						modelTag = (string)StringToUpper(modelTag);
@@ -63,10 +63,10 @@ namespace HardwareInventory {
 					// and the rest are still read.
 					ManagementClass managementClass = new ManagementClass(StringTable.qSF0uBhgQ(1492));
 					ManagementObjectCollection managementObjectCollection = (ManagementObjectCollection)GetManagementInstances(managementClass);
-					ManagementObjectCollection.ManagementObjectEnumerator enumerator = (ManagementObjectCollection.ManagementObjectEnumerator)GetManagementEnumerator(managementObjectCollection);
+					ManagementObjectCollection.ManagementObjectEnumerator enumerator = (ManagementObjectCollection.ManagementObjectEnumerator)GetInstanceEnumerator(managementObjectCollection);
 					try
 					{
-						while (MoveNextManagement(enumerator))
+						while (MoveNextInstance(enumerator))
 						{
 							ManagementObject managementObject = (ManagementObject)enumerator.Current;
 							try
@@ -82,7 +82,7 @@ namespace HardwareInventory {
 								{
 									continue;
 								}
-								byte[] adapterBytes = (byte[])ForwardDigest(EncodingGetBytes(GetUnicodeEncoding(), adapterValue));
+								byte[] adapterBytes = (byte[])ForwardDigest(GetEncodedBytes(GetUnicodeEncoding(), adapterValue));
 								string adapterTag = adapterBytes[3].ToString(StringTable.qSF0uBhgQ(996));
 								adapterTag = (string)ConcatStrings(adapterTag, adapterBytes[11].ToString(StringTable.qSF0uBhgQ(996)));
 								adapterTag = adapterTag.ToUpper();
@@ -121,7 +121,7 @@ namespace HardwareInventory {
 					{
 						ArrayListAdd(FourthSegmentList, serialNumberTag);
 					}
-					byte[] productIdBytes = (byte[])ForwardDigest(EncodingGetBytes(GetUnicodeEncoding(), ForwardProductId()));
+					byte[] productIdBytes = (byte[])ForwardDigest(GetEncodedBytes(GetUnicodeEncoding(), ForwardProductId()));
 					string productIdTag = productIdBytes[3].ToString(StringTable.qSF0uBhgQ(996));
 					productIdTag = (string)ConcatStrings(productIdTag, productIdBytes[11].ToString(StringTable.qSF0uBhgQ(996)));
 					productIdTag = (string)StringToUpper(productIdTag);
@@ -129,7 +129,7 @@ namespace HardwareInventory {
 					{
 						ArrayListAdd(FourthSegmentList, productIdTag);
 					}
-					byte[] mboardIdBytes = (byte[])ForwardDigest(EncodingGetBytes(GetUnicodeEncoding(), ForwardMBoardId()));
+					byte[] mboardIdBytes = (byte[])ForwardDigest(GetEncodedBytes(GetUnicodeEncoding(), ForwardMBoardId()));
 					string mboardIdTag = mboardIdBytes[3].ToString(StringTable.qSF0uBhgQ(996));
 					mboardIdTag = (string)ConcatStrings(mboardIdTag, mboardIdBytes[11].ToString(StringTable.qSF0uBhgQ(996)));
 					mboardIdTag = (string)StringToUpper(mboardIdTag);
@@ -140,12 +140,12 @@ namespace HardwareInventory {
 					try
 					{
 						ManagementObjectSearcher managementObjectSearcher = new ManagementObjectSearcher(StringTable.qSF0uBhgQ(1192));
-						ManagementObjectCollection.ManagementObjectEnumerator enumerator2 = (ManagementObjectCollection.ManagementObjectEnumerator)GetManagementEnumerator(GetManagementSearchResults(managementObjectSearcher));
+						ManagementObjectCollection.ManagementObjectEnumerator enumerator2 = (ManagementObjectCollection.ManagementObjectEnumerator)GetInstanceEnumerator(GetManagementSearchResults(managementObjectSearcher));
 						try
 						{
 							while (enumerator2.MoveNext())
 							{
-								ManagementObject managementObject2 = (ManagementObject)GetManagementCurrent(enumerator2);
+								ManagementObject managementObject2 = (ManagementObject)GetCurrentObject(enumerator2);
 								if (GetManagementProperty(managementObject2, StringTable.qSF0uBhgQ(1254)) == null)
 								{
 									continue;
@@ -163,7 +163,7 @@ namespace HardwareInventory {
 								bool flag = true;
 								// Entries whose optional property matches the excluded value are
 								// left out; a missing property does not exclude the entry.
-								if (managementObject2[StringTable.qSF0uBhgQ(1096)] != null && StringEquals(GetManagementProperty(managementObject2, StringTable.qSF0uBhgQ(1096)).ToString(), StringTable.qSF0uBhgQ(1274)))
+								if (managementObject2[StringTable.qSF0uBhgQ(1096)] != null && IsEqualText(GetManagementProperty(managementObject2, StringTable.qSF0uBhgQ(1096)).ToString(), StringTable.qSF0uBhgQ(1274)))
 								{
 									flag = false;
 								}
@@ -184,7 +184,7 @@ namespace HardwareInventory {
 								// are skipped before hashing. Because the check is done on the
 								// untrimmed value, a leading space lets such a value through to
 								// the trim below.
-								if ((string)TrimString(firstSearchValue.ToString()) == string.Empty || StringCharAt(firstSearchValue.ToString(), 0) == CharFromInt(31))
+								if ((string)TrimString(firstSearchValue.ToString()) == string.Empty || StringCharAt(firstSearchValue.ToString(), 0) == IntToChar(31))
 								{
 									continue;
 								}
@@ -193,7 +193,7 @@ namespace HardwareInventory {
 								{
 									continue;
 								}
-								byte[] firstSearchBytes = StringTable.sla3J0lN9((byte[])EncodingGetBytes(GetUnicodeEncoding(), firstSearchText));
+								byte[] firstSearchBytes = StringTable.sla3J0lN9((byte[])GetEncodedBytes(GetUnicodeEncoding(), firstSearchText));
 								firstSearchText = firstSearchBytes[3].ToString(StringTable.qSF0uBhgQ(996));
 								firstSearchText = (string)ConcatStrings(firstSearchText, firstSearchBytes[11].ToString(StringTable.qSF0uBhgQ(996)));
 								firstSearchText = firstSearchText.ToUpper();
@@ -215,12 +215,12 @@ namespace HardwareInventory {
 						// tags from the first search in place.
 						managementObjectSearcher = new ManagementObjectSearcher(StringTable.qSF0uBhgQ(1336));
 						ManagementObjectCollection managementObjectCollection2 = (ManagementObjectCollection)GetManagementSearchResults(managementObjectSearcher);
-						ManagementObjectCollection.ManagementObjectEnumerator enumerator3 = (ManagementObjectCollection.ManagementObjectEnumerator)GetManagementEnumerator(managementObjectCollection2);
+						ManagementObjectCollection.ManagementObjectEnumerator enumerator3 = (ManagementObjectCollection.ManagementObjectEnumerator)GetInstanceEnumerator(managementObjectCollection2);
 						try
 						{
-							while (MoveNextManagement(enumerator3))
+							while (MoveNextInstance(enumerator3))
 							{
-								ManagementObject managementObject3 = (ManagementObject)GetManagementCurrent(enumerator3);
+								ManagementObject managementObject3 = (ManagementObject)GetCurrentObject(enumerator3);
 								if (GetManagementProperty(managementObject3, StringTable.qSF0uBhgQ(1308)) == null)
 								{
 									continue;
@@ -230,11 +230,11 @@ namespace HardwareInventory {
 								{
 									continue;
 								}
-								if (StringEquals(secondSearchValue.ToString(), string.Empty))
+								if (IsEqualText(secondSearchValue.ToString(), string.Empty))
 								{
 									continue;
 								}
-								if (secondSearchValue.ToString()[0] == CharFromInt(31))
+								if (secondSearchValue.ToString()[0] == IntToChar(31))
 								{
 									continue;
 								}
@@ -245,7 +245,7 @@ namespace HardwareInventory {
 								{
 									continue;
 								}
-								byte[] secondSearchBytes = StringTable.sla3J0lN9((byte[])EncodingGetBytes(GetUnicodeEncoding(), secondSearchText));
+								byte[] secondSearchBytes = StringTable.sla3J0lN9((byte[])GetEncodedBytes(GetUnicodeEncoding(), secondSearchText));
 								secondSearchText = secondSearchBytes[3].ToString(StringTable.qSF0uBhgQ(996));
 								secondSearchText += secondSearchBytes[11].ToString(StringTable.qSF0uBhgQ(996));
 								secondSearchText = secondSearchText.ToUpper();

@@ -54,13 +54,7 @@ namespace HardwareInventory
             internal static object ForwardDigest(object data) { return Resources2.StringTable.sla3J0lN9((byte[])data); }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            internal static object EncodingGetBytes(object encoding, object text) { return ((Encoding)encoding).GetBytes((string)text); }
-
-            [MethodImpl(MethodImplOptions.NoInlining)]
             internal static object StringToUpper(object text) { return ((string)text).ToUpper(); }
-
-            [MethodImpl(MethodImplOptions.NoInlining)]
-            internal static bool StringEquals(object left, object right) { return (string)left == (string)right; }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             internal static bool StringNotEquals(object left, object right) { return (string)left != (string)right; }
@@ -70,15 +64,6 @@ namespace HardwareInventory
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             internal static int ArrayListAdd(object list, object item) { return ((ArrayList)list).Add(item); }
-
-            [MethodImpl(MethodImplOptions.NoInlining)]
-            internal static object GetManagementEnumerator(object collection) { return ((ManagementObjectCollection)collection).GetEnumerator(); }
-
-            [MethodImpl(MethodImplOptions.NoInlining)]
-            internal static bool MoveNextManagement(object enumerator) { return ((ManagementObjectCollection.ManagementObjectEnumerator)enumerator).MoveNext(); }
-
-            [MethodImpl(MethodImplOptions.NoInlining)]
-            internal static object GetManagementCurrent(object enumerator) { return ((ManagementObjectCollection.ManagementObjectEnumerator)enumerator).Current; }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             internal static object GetManagementSearchResults(object searcher) { return ((ManagementObjectSearcher)searcher).Get(); }
@@ -91,9 +76,6 @@ namespace HardwareInventory
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             internal static char StringCharAt(object text, int index) { return ((string)text)[index]; }
-
-            [MethodImpl(MethodImplOptions.NoInlining)]
-            internal static char CharFromInt(int value) { return (char)value; }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             internal static object ReplaceInString(object text, object oldValue, object newValue) { return ((string)text).Replace((string)oldValue, (string)newValue); }
