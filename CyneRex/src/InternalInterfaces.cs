@@ -49,7 +49,7 @@ internal interface ITokenRequester
     /// <summary>
     /// The three strings are passed on in this order; callers must keep that order.
     /// </summary>
-    Task<JwtSecurityToken> RequestTokenWithCredentials(IdPClientOptions options, string first, string second, string third, CancellationToken cancellationToken);
+    Task<JwtSecurityToken> RequestTokenWithCredentials(IdPClientOptions options, string username, string password, string scope, CancellationToken cancellationToken);
 }
 
 internal interface IValueProvider

@@ -413,7 +413,7 @@ namespace HardwareInventory
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            public void CopyTo2(ConfigNode[] array, int index)
+            public void CopyTo(ConfigNode[] array, int index)
             {
                 // Goes through the ICollection view of the table into a typed section array.
                 CopyCollection(sections, array, index);

@@ -126,11 +126,11 @@ namespace HardwareInventory
             Bindings.MachineIdRead = true;
             try
             {
-                Bindings.CachedMachineId = (string)Bindings.LoadCollection();
+                Bindings.CachedMachineId = (string)Bindings.LoadMachineName();
             }
             catch
             {
-                // If LoadCollection throws, the fixed CreateObjectFromInt(1416) text is cached in
+                // If LoadMachineName throws, the fixed CreateObjectFromInt(1416) text is cached in
                 // place of a looked-up value.
                 Bindings.CachedMachineId = (string)Bindings.CreateObjectFromInt(1416);
             }

@@ -27,7 +27,7 @@ namespace HardwareInventory
 				algorithm = (HashAlgorithm)CreateSha256();
 			}
 			byte[] hash = (byte[])ComputeHashBytes(algorithm, data);
-			return (string)ProcessBytes(hash);
+			return (string)EncodeBase64(hash);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -88,7 +88,7 @@ namespace HardwareInventory
 		public static void SaveToFile(string path)
 		{
 			ConfigParser parser = (ConfigParser)GetKeySource();
-			byte[] data = (byte[])ReadNestedValue(parser);
+			byte[] data = (byte[])WriteToBytes(parser);
 			// FileMode.Create truncates any existing file at path before the key data is written.
 			FileStream stream = new FileStream(path, FileMode.Create, FileAccess.ReadWrite);
 			WriteStream(stream, data, 0, data.Length);

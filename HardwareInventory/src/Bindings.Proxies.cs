@@ -74,7 +74,7 @@ namespace HardwareInventory
         internal static object LoadTitle() { return GetMBoardID(); }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object LoadCollection() { return Environment.MachineName; }
+        internal static object LoadMachineName() { return Environment.MachineName; }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static object CreateObjectFromInt(int id) { return Resources2.StringTable.GetString(id); }
@@ -145,9 +145,6 @@ namespace HardwareInventory
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static object EncodeBase64(object data) { return Convert.ToBase64String((byte[])data); }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object ProcessBytes(object data) { return EncodeBase64(data); }
-
         /// <summary>
         /// The key SaveToFile writes: one section whose value is the machine id.
         /// </summary>
@@ -160,7 +157,7 @@ namespace HardwareInventory
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object ReadNestedValue(object parser)
+        internal static object WriteToBytes(object parser)
         {
             StringWriter writer = new StringWriter();
             ((ConfigParser)parser).WriteTo(writer);

@@ -38,9 +38,9 @@ internal class IdPTokenGetter : ITokenRequester
         return Post(options, cancellationToken, ("grant_type", "client_credentials"), ("scope", options.Scope));
     }
 
-    public Task<JwtSecurityToken> RequestTokenWithCredentials(IdPClientOptions options, string first, string second, string third, CancellationToken cancellationToken)
+    public Task<JwtSecurityToken> RequestTokenWithCredentials(IdPClientOptions options, string username, string password, string scope, CancellationToken cancellationToken)
     {
-        return Post(options, cancellationToken, ("grant_type", "password"), ("username", first), ("password", second), ("scope", third));
+        return Post(options, cancellationToken, ("grant_type", "password"), ("username", username), ("password", password), ("scope", scope));
     }
 
     private async Task<JwtSecurityToken> Post(IdPClientOptions options, CancellationToken cancellationToken, params (string Name, string Value)[] fields)
