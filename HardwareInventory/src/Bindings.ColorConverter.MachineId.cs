@@ -160,14 +160,14 @@ namespace HardwareInventory {
 								{
 									continue;
 								}
-								bool flag = true;
+								bool keepEntry = true;
 								// Entries whose optional property matches the excluded value are
 								// left out; a missing property does not exclude the entry.
 								if (managementObject2[StringTable.qSF0uBhgQ(1096)] != null && IsEqualText(GetManagementProperty(managementObject2, StringTable.qSF0uBhgQ(1096)).ToString(), StringTable.qSF0uBhgQ(1274)))
 								{
-									flag = false;
+									keepEntry = false;
 								}
-								if (!flag)
+								if (!keepEntry)
 								{
 									continue;
 								}
@@ -274,8 +274,9 @@ namespace HardwareInventory {
 			}
 
 			/// <summary>
-			/// Returns the cached identifier once built, so the session, hash and formatting steps
-			/// run at most once per successful build and the result stays the same for the process.
+			/// Returns the cached identifier once built, so the flag string, hash and formatting
+			/// steps run at most once per successful build and the result stays the same for the
+			/// process.
 			/// </summary>
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public static string GetMachineId()

@@ -40,15 +40,15 @@ namespace HardwareInventory
                     }
                     // Entries whose value for key 1096 equals the 1274 text are dropped. A missing
                     // value does not drop the entry.
-                    bool flag = true;
+                    bool keepEntry = true;
                     if (managementObject[(string)Bindings.CreateObjectFromInt(1096)] != null)
                     {
                         if (managementObject[(string)Bindings.CreateObjectFromInt(1096)].ToString() == (string)Bindings.CreateObjectFromInt(1274))
                         {
-                            flag = false;
+                            keepEntry = false;
                         }
                     }
-                    if (!flag)
+                    if (!keepEntry)
                     {
                         continue;
                     }
