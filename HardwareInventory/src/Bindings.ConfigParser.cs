@@ -192,8 +192,8 @@ namespace HardwareInventory
                             {
                                 sections.RemoveSection((string)GetLineName(reader));
                             }
-                            // The section is created from both the header name and the full line
-                            // text, so the header line's text travels with the section.
+                            // The section is created from both the header name and the header
+                            // line's comment, so that comment travels with the section.
                             section = new ConfigNode((string)GetLineName(reader), (string)GetLineComment(reader));
                             sections.AddSection(section);
                             break;
